@@ -1,0 +1,140 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public class ZoneController : MonoBehaviour {
+
+    public GameObject CBC;
+    public GameObject craneBack;
+    public GameObject ContainerPlatform;
+    public TimeBomb timeBomb;
+    public Transform GCTransform;
+    public Transform LightTransform;
+
+    public Transform[] positions;
+
+    List<ContainerBox> containers;
+
+    public DlTouchedBox TouchedBox;
+    public delegate void DlTouchedBox(int num);
+    
+    void Awake()
+    {
+        containers = new List<ContainerBox>();
+        for (int i = 0; i < CBC.transform.childCount; i++)
+        {
+            ContainerBox _cb = CBC.transform.GetChild(i).GetComponent<ContainerBox>();
+            if(_cb != null)
+                containers.Add(_cb);
+        }
+    }
+
+    void Start ()
+    {
+        GameData GD = GameData.GetInstance;
+	}
+
+    public void SetPlayZone(bool isTrue)
+    {
+        this.gameObject.SetActive(isTrue);
+
+        CBC.SetActive(isTrue);
+        CBC.GetComponent<Collider>().enabled = isTrue;
+
+        for (int i = 0; i < containers.Count; i++)
+        {
+            containers[i].Init(isTrue, i);
+            
+            // The delegate is only ever added to, so calling this with true again adds each
+            // handler a second time.
+            if (isTrue)
+                TouchedBox += containers[i].SetTouchState;
+        }
+
+    }
+
+    public ContainerBox AppearBox(ColorType color, int floor, int line, bool hasItem, bool isFreeze = false)
+    {
+        // floor and line are 1-based. Floor 2, line 3 maps to index (1*3)+2 = 5, which assumes
+        // three containers per floor in child order.
+        floor--;
+        line--;
+        containers[floor * 3 + line].SetTutorialColor(color, hasItem, isFreeze);
+
+        return containers[floor * 3 + line];
+    }
+
+    public void FreezeAllBox(bool isFreeze)
+    {
+        for(int i = 0; i < containers.Count; i++)
+        {
+            if (containers[i] != null)
+            {
+                containers[i].FreezeBox(isFreeze);
+            }
+        }
+    }
+
+    public void ShuffleContainers()
+    {
+        // Each slot swaps with a random slot, which may be itself. Only type, item and color move,
+        // not the objects.
+        for (int i = 0; i < containers.Count; i++)
+        {
+            // a - i , b - random
+            SwapContainerProperty(containers[i], containers[UnityEngine.Random.Range(0, containers.Count)]);
+        }
+    }
+
+    /// <summary>
+    /// Moves special containers above floor 3, Good items down to floor 7 or below, and Bad items
+    /// above floor 3. Each match swaps with every matching candidate in turn, so later swaps can
+    /// undo earlier ones.
+    /// </summary>
+    public void DistributeContainers()
+    {
+        for (int i = 0; i < containers.Count; i++)
+        {
+            if(containers[i].containerType != Quadavik.Game.ContainerType.Normal && containers[i].m_fCurrentFloor <= 3)
+            {
+                for(int k = 0; k < containers.Count; k++)
+                {
+                    if(containers[k].containerType == Quadavik.Game.ContainerType.Normal && containers[k].m_fCurrentFloor > 3)
+                        SwapContainerProperty(containers[i], containers[k]);
+                }
+            }
+            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Good && containers[i].m_fCurrentFloor > 7)
+            {
+                for (int k = 0; k < containers.Count; k++)
+                {
+                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor <= 7)
+                        SwapContainerProperty(containers[i], containers[k]);
+                }
+            }
+            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Bad && containers[i].m_fCurrentFloor <= 3)
+            {
+                for (int k = 0; k < containers.Count; k++)
+                {
+                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor > 3)
+                        SwapContainerProperty(containers[i], containers[k]);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Exchanges only the three properties. Positions, floors and other state stay with each box.
+    /// </summary>
+    void SwapContainerProperty(ContainerBox a, ContainerBox b)
+    {
+        Quadavik.Game.ContainerType tempT = a.containerType;
+        Quadavik.Game.ContainerItemType tempI = a.itemType;
+        ColorType tempC = a.colorType;
+        a.containerType = b.containerType;
+        a.itemType = b.itemType;
+        a.colorType = b.colorType;
+        b.containerType = tempT;
+        b.itemType = tempI;
+        b.colorType = tempC;
+    }
+}
