@@ -168,6 +168,7 @@ public class ContainerBox : MonoBehaviour {
 			this.boxNum = boxNum;
 			// Floor tracking starts only for active boxes. Background boxes never get a floor.
 			StartCoroutine(FloorUpdate());
+			StartCoroutine(CheckToTheMoon());
 			containerType = GC.GetRandomContainer();
 			if (containerType == ContainerType.Normal) {
 				itemType = GC.GetRandomItem();

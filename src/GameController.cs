@@ -511,6 +511,7 @@ public class GameController : GameSystem
 	protected override void OnStart()
 	{
         MM.GControl = this;
+        GD.lastPlayedGameMode.Set(GD.isTogether ? GAMEMODE.MULTIPLAY : GD.gameMode, GD.containerMode, GD.colorMode);
         InitItem();
 		InitModes();
 		InitGameZone();

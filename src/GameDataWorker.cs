@@ -158,10 +158,10 @@ public class GameDataWorker : MonoBehaviour {
 			for (int i = 0; i < imagePathes.Length; i++) {
 				nameSemantics = imagePathes[i].Split (separator, option);
 				// QUADAVIK_Screenshot_000
-				if (nameSemantics[0].Length > 34) {
+				if (nameSemantics[0].Length > 36) {
 					StringBuilder strBuffer = new StringBuilder ();
 					strBuffer.Append (nameSemantics[0]);
-					strBuffer.Remove (0, 34);
+					strBuffer.Remove (0, 36);
 					string str = strBuffer.ToString ().Trim ();
 					int num = 0;
 					if (int.TryParse (str, out num) == true) {

@@ -32,6 +32,7 @@ public class UI_ContainerTower_Mini : MessageBehaviour
     protected override void OnAwake() {
         base.OnAwake();
         GD = GameData.GetInstance;
+        ContainerBoxes = new List<ContainerBox_Mini>(CBC.GetComponentsInChildren<ContainerBox_Mini>(true));
     }
 
     private void UpdateUI()
@@ -39,6 +40,7 @@ public class UI_ContainerTower_Mini : MessageBehaviour
         // Skips the refresh when both modes match the ones recorded by the last
         // PopulateContainers.
         if (beforeCon == GD.containerMode && beforeColor == GD.colorMode) return;
+        PopulateContainers();
 
 
         // While locked, the banner shows the unlock count as text, for example "x 3".

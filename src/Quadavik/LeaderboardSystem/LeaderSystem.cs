@@ -251,6 +251,7 @@ namespace Quadavik.LeaderboardSystem
 
         public void Refresh(bool _isTotal)
         {
+            if (!isInit) return;
             board.Show(GetLeaderData(GD.GetModeIndexForLeaderboard(_isTotal), false), false, _isTotal);
         }
 
