@@ -1,6 +1,5 @@
 using Quadavik.Controller;
 using Quadavik.Game;
-using Quadavik.Item;
 using Quadavik.Tutorial;
 using InControl;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Quadavik.Controller;
 using Quadavik.Game;
-using Quadavik.Item;
 
 public class CraneHand : MonoBehaviour
 {

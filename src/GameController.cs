@@ -6,9 +6,7 @@ using Quadavik.Controller;
 using InControl;
 using System;
 using UnityEngine.VR;
-using Ara;
 using SWS;
-using Ara.MessageSystem;
 using Quadavik.SaveSystem;
 
 public class GameController : GameSystem

@@ -571,7 +571,7 @@ public class GameData {
 	public Material GetMaterialToBGContainer (ColorType type, bool isDark) {
 		return matToButtons[isDark ? 1 : 0, (int) type];
 	}
-	public Material GetMaterialToContainer (ColorType type, bool isDark, bool isRubber = false, int itemType = 0) {
+	public Material GetMaterialToContainer (ColorType type, bool isDark = false, bool isRubber = false, int itemType = 0) {
 		Material material = null;
 
 		int index = 0;

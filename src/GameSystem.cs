@@ -30,6 +30,7 @@ public class GameSystem : MonoBehaviour {
 		PAUSE,
 		GAMEOVER,
 		CLEAR,
+		READY, START, TUTORIAL, ITEMTIME,
 	};
 
 	public enum GameResult{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Spine;
 using UnityEngine.UI;
 
 public class SpeechBubble : MonoBehaviour

@@ -44,7 +44,7 @@ public class TimeBomb : MonoBehaviour
         bombTime = MAX_BOMB_TIMER;
         isBombTime = true;
     }
-    public void StopBombTimer(bool isEnd)
+    public void StopBombTimer(bool isEnd = false)
     {
         isBombTime = false;
         bombPitch = 1.0f;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using UnityEngine.UI;
-using GameSystem;
 using Quadavik.Achievement;
 
 public class UI_ModeAchievement : UI_ContainerButton

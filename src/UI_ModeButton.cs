@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine.UI;
-using GameSystem;
 
 public class UI_ModeButton : UI_ContainerButton
 {

@@ -53,7 +53,7 @@ public class ZoneController : MonoBehaviour {
 
     }
 
-    public ContainerBox AppearBox(ColorType color, int floor, int line, bool hasItem, bool isFreeze = false)
+    public ContainerBox AppearBox(ColorType color, int floor, int line, bool hasItem = false, bool isFreeze = false)
     {
         // floor and line are 1-based. Floor 2, line 3 maps to index (1*3)+2 = 5, which assumes
         // three containers per floor in child order.

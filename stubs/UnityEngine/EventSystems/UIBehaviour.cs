@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (UnityEngine.EventSystems.UIBehaviour): base of the UI components, lifecycle overridable.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+
+        public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
+        public bool IsDestroyed() { return this == null; }
+    }
+}
