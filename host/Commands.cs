@@ -42,6 +42,7 @@ public static class Commands
                         GameObject target = Target(arg);
                         if (target == null) return "no object " + arg;
                         StandIn.PointedAt = target;
+                        if (!target.activeInHierarchy) { StandIn.Step(); return arg + " is not active"; }
                     }
                     break;
                 case "drop":

@@ -38,7 +38,6 @@ public static partial class GameScene
         controller.ContainerSelector_selected = selected;
         controller.ContainerSelector_hover = hover;
         Set(controller, "OBJ_Crane", cranePrefab);
-        Set(controller, "mediateVector", new Vector3(0, 0, 0));
         Set(controller, "hitColor", new Color(1f, 0.8f, 0f, 1f));
         Set(controller, "missColor", new Color(1f, 1f, 1f, 0.5f));
         Set(controller, "Menu_Game", GameMenu(gc));
@@ -164,6 +163,7 @@ public static partial class GameScene
         Canvas canvas = timer.AddComponent<Canvas>();
         Image fill = Obj("ItemTimer", timer).AddComponent<Image>();
         fill.type = Image.Type.Filled;
+        fill.fillAmount = 0;
         fill.gameObject.AddComponent<UI_ItemTimer>();
 
         Set(cc, "AS_Engines", engines);

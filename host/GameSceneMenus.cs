@@ -19,7 +19,6 @@ public static partial class GameScene
         box.AddComponent<Light>().enabled = false;
         Set(menu, "containerBox", box);
         Set(menu, "containerCount", Display<UI_StringDisplay>(go, "ContainerCount", "ContainerScoreChange"));
-        Set(menu, "posTitle", Obj("Title", go).transform);
         Set(menu, "ui_ItemSlotsP1", ItemSlot(go, "ItemSlot_P1", "GetItemP1"));
         Set(menu, "ui_ItemSlotsP2", ItemSlot(go, "ItemSlot_P2", "GetItemP2"));
         Set(menu, "activeItem", Obj("ActiveItem", go).AddComponent<Image>());
@@ -48,7 +47,6 @@ public static partial class GameScene
     {
         Menu_Game_Pause_Single menu = Page<Menu_Game_Pause_Single>(gc, "Menu_Pause", ("Button_Resume", 7), ("Button_Retry", -2), ("Button_Quit", 5));
         menu.UIText_Tip = Label(menu.gameObject, "UIText_Tip");
-        menu.Seagull_Tip = Obj("Seagull_Tip", menu.gameObject);
         return menu;
     }
 

@@ -224,6 +224,7 @@ public class CraneController : MonoBehaviour
 			case PLATFORM.Steam:
 				viveController = gameObject.AddComponent<CraneController_Mobile>();
 				viveController.AddHandler(HandleControlLeft, HandleControlRight, HandleUseViveLeft, HandleUseViveRight);
+				viveController.AS_Engines = AS_Engines;
 				break;
 		}
 	}

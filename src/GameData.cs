@@ -132,7 +132,7 @@ public class GameData {
 
 	int[] unlockCount;
 	public System.Collections.Generic.List<int> newUnlockedMode = new System.Collections.Generic.List<int> ();
-	public KindOfGame lastPlayedGameMode;
+	public KindOfGame lastPlayedGameMode = new KindOfGame (GAMEMODE.NONE, CONTAINERMODE.NONE, COLORMODE.NONE);
 	KindOfGame currentGameMode;
 	GameValue _gameValue;
 	public int allCoins = 0;
