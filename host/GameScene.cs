@@ -47,7 +47,9 @@ public static partial class GameScene
 
         GameObject guide = Obj("CraneGuide");
         CraneGuide craneGuide = guide.AddComponent<CraneGuide>();
-        Set(craneGuide, "lineRenderer", Obj("Circle", guide).AddComponent<LineRenderer>());
+        LineRenderer circle = Obj("Circle", guide).AddComponent<LineRenderer>();
+        circle.positionCount = 100;
+        Set(craneGuide, "lineRenderer", circle);
         Set(craneGuide, "lineRenderer2", Obj("Line", guide).AddComponent<LineRenderer>());
         GameObject trigger = Obj("GuideTrigger");
         trigger.AddComponent<SphereCollider>().isTrigger = true;
