@@ -12,7 +12,7 @@ using static Make;
 public static class CreditScene
 {
     static readonly string[] Credits = {
-        "QUADAVIK", "Game Design", "Programming", "Art", "Sound", "Localization", "Special Thanks", "Thank you for playing!" };
+        "QUADAVIK", "Game Design", "Programming", "Art", "Sound", "Localization", "Special Thanks" };
 
     public static void Build()
     {
