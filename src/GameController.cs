@@ -682,6 +682,10 @@ public class GameController : GameSystem
 		{
 			OnXPressed();
 		}
+		else if(control.WasPressed(CButton.Start))
+		{
+			OnStartPressed();
+		}
 		if(control.IsPressed(CButton.Y))
 		{
 			// Y must be held for a full second. The timer resets after it fires, so holding it
