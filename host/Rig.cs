@@ -11,8 +11,8 @@ public static class Rig
 {
     /// <summary>
     /// The rig of the current platform in the scene being built: `CameraHolder_Oculus`,
-    /// `CameraHolder_Steam` (with SteamVR_ControllerManager), or on PS4 a plain camera and
-    /// EventSystem (MenuManager swaps in the `CameraHolder/CameraHolder_PSVR` prefab). Returns the
+    /// `CameraHolder_Steam` (with SteamVR_ControllerManager), or on PS4 a plain camera and the
+    /// scene's gaze EventSystem (MenuManager swaps in the `CameraHolder/CameraHolder_PSVR` prefab). Returns the
     /// EventSystem a MenuManager uses.
     /// </summary>
     public static EventSystem Scene()
@@ -22,7 +22,9 @@ public static class Rig
             case PLATFORM.Steam: return Fill(Go("CameraHolder_Steam"), true);
             case PLATFORM.PS4:
                 Camera("Main Camera", null);
-                return Add<EventSystem>("EventSystem");
+                EventSystem es = Add<EventSystem>("EventSystem");
+                es.gameObject.AddComponent<GazeInteractionInputModule>();
+                return es;
             default: return Fill(Go("CameraHolder_Oculus"), false);
         }
     }

@@ -10,8 +10,9 @@ public class BootTests : GameTest
     public void BootsToTheMainMenuOnEachPlatform(PLATFORM platform)
     {
         Boot(platform);
-        string screen = Do("screen");
-        Assert.Contains("Menu_Main", screen);
+        Assert.Contains("menu: Menu_Main", Do("screen"));
+        Do("look Button_Single", "wait 0.3");
+        Assert.Equal(GD.regionText.GetText(Quadavik.XmlData.TextType.Sentence, 15), TextOf("Menu_Main/UI_ModeDescription"));
         Assert.Empty(StandIn.Exceptions);
     }
 }

@@ -8,14 +8,9 @@ namespace UnityEngine.EventSystems
         // Enabled event systems in the order they were enabled; the last one is current.
         internal static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
-        [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
-        [SerializeField] int m_DragThreshold = 5;
-
         [System.NonSerialized] GameObject m_CurrentSelected;
         [System.NonSerialized] BaseInputModule m_CurrentInputModule;
         [System.NonSerialized] bool m_SelectionGuard;
-        [System.NonSerialized] BaseEventData m_DummyData;
 
         public static EventSystem current
         {
@@ -28,12 +23,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-        public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-        public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
 
         // Deselect goes to the old object's IDeselectHandlers, then select to the new one's ISelectHandlers.
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
@@ -53,29 +43,6 @@ namespace UnityEngine.EventSystems
             m_CurrentSelected = selected;
             ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
             m_SelectionGuard = false;
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            if (m_DummyData == null) m_DummyData = new BaseEventData(this);
-            SetSelectedGameObject(selected, m_DummyData);
-        }
-
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
-
-        // No graphic or physics scene: the one hit is what the player points at (StandIn.PointedAt).
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
-            raycastResults.Clear();
-            GameObject go = StandIn.PointedAt;
-            if (go == null || !go.activeInHierarchy) return;
-            RaycastResult r = new RaycastResult();
-            r.gameObject = go;
-            r.worldPosition = go.transform.position;
-            r.worldNormal = Vector3.up;
-            r.screenPosition = eventData == null ? Vector2.zero : eventData.position;
-            raycastResults.Add(r);
         }
 
         protected override void OnEnable()
