@@ -104,8 +104,6 @@ namespace UnityEngine
         }
 
         public static void Collide(GameObject a, GameObject b) { Contact("OnCollisionEnter", a, b); }
-        public static void CollisionStay(GameObject a, GameObject b) { Contact("OnCollisionStay", a, b); }
-        public static void CollisionExit(GameObject a, GameObject b) { Contact("OnCollisionExit", a, b); }
 
         static void Contact(string message, GameObject a, GameObject b)
         {
@@ -131,7 +129,6 @@ namespace UnityEngine
         }
 
         public static void TriggerEnter(GameObject trigger, GameObject other) { Trigger("OnTriggerEnter", trigger, other); }
-        public static void TriggerStay(GameObject trigger, GameObject other) { Trigger("OnTriggerStay", trigger, other); }
         public static void TriggerExit(GameObject trigger, GameObject other) { Trigger("OnTriggerExit", trigger, other); }
 
         static void Trigger(string message, GameObject trigger, GameObject other)

@@ -54,8 +54,6 @@ namespace DG.Tweening
 
         public void Pause() { isPlaying = false; }
         public void Play() { if (!killed) isPlaying = true; }
-        public bool IsPlaying() { return isPlaying && !killed && !isComplete; }
-        public bool IsActive() { return !killed; }
 
         internal void Advance(float dt)
         {
@@ -157,13 +155,6 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             t.loops = loops == 0 ? 1 : loops;
-            return t;
-        }
-
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
             return t;
         }
 

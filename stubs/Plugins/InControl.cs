@@ -29,10 +29,8 @@ namespace InControl
         internal InputControl(InputControlType target) { Target = target; }
 
         public float Value { get { return value; } }
-        public float LastValue { get { return lastValue; } }
         public bool IsPressed { get { return value != 0f; } }
         public bool WasPressed { get { return value != 0f && lastValue == 0f; } }
-        public bool WasReleased { get { return value == 0f && lastValue != 0f; } }
 
         internal void Commit(float v)
         {
@@ -61,7 +59,6 @@ namespace InControl
 
         public float X { get { return x; } }
         public float Y { get { return y; } }
-        public Vector2 Value { get { return new Vector2(x, y); } }
 
         internal void Commit(float rawX, float rawY)
         {
@@ -104,22 +101,11 @@ namespace InControl
             }
         }
 
-        public InputControl Action1 { get { return buttons[InputControlType.Action1]; } }
-        public InputControl Action2 { get { return buttons[InputControlType.Action2]; } }
         public InputControl Action3 { get { return buttons[InputControlType.Action3]; } }
-        public InputControl Action4 { get { return buttons[InputControlType.Action4]; } }
-        public InputControl DPadUp { get { return buttons[InputControlType.DPadUp]; } }
-        public InputControl DPadDown { get { return buttons[InputControlType.DPadDown]; } }
         public InputControl DPadLeft { get { return buttons[InputControlType.DPadLeft]; } }
         public InputControl DPadRight { get { return buttons[InputControlType.DPadRight]; } }
         public InputControl LeftStickButton { get { return buttons[InputControlType.LeftStickButton]; } }
         public InputControl RightStickButton { get { return buttons[InputControlType.RightStickButton]; } }
-        public InputControl LeftBumper { get { return buttons[InputControlType.LeftBumper]; } }
-        public InputControl RightBumper { get { return buttons[InputControlType.RightBumper]; } }
-        public InputControl LeftTrigger { get { return buttons[InputControlType.LeftTrigger]; } }
-        public InputControl RightTrigger { get { return buttons[InputControlType.RightTrigger]; } }
-        public InputControl Start { get { return buttons[InputControlType.Start]; } }
-        public InputControl Back { get { return buttons[InputControlType.Back]; } }
         public InputControl LeftStickLeft { get { return LeftStick.Left; } }
         public InputControl LeftStickRight { get { return LeftStick.Right; } }
 

@@ -110,10 +110,7 @@ public static class OVRInput
     public static bool Get(Button b, Controller c = Controller.Active) { return Query(0, (int)b, c, 0); }
     public static bool GetDown(Button b, Controller c = Controller.Active) { return Query(0, (int)b, c, 1); }
     public static bool GetUp(Button b, Controller c = Controller.Active) { return Query(0, (int)b, c, 2); }
-    public static bool Get(RawButton b, Controller c = Controller.Active) { return Query(1, (int)b, c, 0); }
     public static bool GetDown(RawButton b, Controller c = Controller.Active) { return Query(1, (int)b, c, 1); }
-    public static bool GetUp(RawButton b, Controller c = Controller.Active) { return Query(1, (int)b, c, 2); }
-    public static bool Get(Touch t, Controller c = Controller.Active) { return Query(2, (int)t, c, 0); }
     public static bool GetDown(Touch t, Controller c = Controller.Active) { return Query(2, (int)t, c, 1); }
     public static bool GetUp(Touch t, Controller c = Controller.Active) { return Query(2, (int)t, c, 2); }
 

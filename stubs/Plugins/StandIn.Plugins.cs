@@ -25,14 +25,6 @@ namespace UnityEngine
         // A controller of Active means the active controller at the time of the call.
 
         public static void OvrPress(OVRInput.Button button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Press(0, (int)button, controller); }
-        public static void OvrHold(OVRInput.Button button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Hold(0, (int)button, controller); }
-        public static void OvrRelease(OVRInput.Button button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Release(0, (int)button, controller); }
-        public static void OvrPress(OVRInput.RawButton button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Press(1, (int)button, controller); }
-        public static void OvrHold(OVRInput.RawButton button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Hold(1, (int)button, controller); }
-        public static void OvrRelease(OVRInput.RawButton button, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Release(1, (int)button, controller); }
-        public static void OvrPress(OVRInput.Touch touch, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Press(2, (int)touch, controller); }
-        public static void OvrHold(OVRInput.Touch touch, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Hold(2, (int)touch, controller); }
-        public static void OvrRelease(OVRInput.Touch touch, OVRInput.Controller controller = OVRInput.Controller.Active) { OVRInput.Release(2, (int)touch, controller); }
 
         /// <summary>Finger on (true) or off (false) the active controller's touchpad
         /// (OVRInput.Touch.PrimaryTouchpad), from the next frame.</summary>
@@ -52,35 +44,7 @@ namespace UnityEngine
             else OVRInput.Connected &= ~(OVRInput.Controller.RTrackedRemote | OVRInput.Controller.LTrackedRemote);
         }
 
-        /// <summary>The connected Oculus controllers (default: the headset Touchpad).</summary>
-        public static OVRInput.Controller OvrConnected
-        {
-            get { return OVRInput.Connected; }
-            set { OVRInput.Connected = value; }
-        }
-
         // ---- SteamVR controllers (VRTK.VRTK_ControllerEvents on the controller object) ----
-
-        /// <summary>Presses (down) or releases a SteamVR controller button, "Trigger" or "Menu",
-        /// at the next frame (a release after a press in the same gap comes a frame later).</summary>
-        public static void ViveButton(GameObject controller, string button, bool down)
-        {
-            if (controller == null) throw new ArgumentNullException("controller");
-            VRTK.VRTK_ControllerEvents events = controller.GetComponent<VRTK.VRTK_ControllerEvents>();
-            if (events == null) throw new ArgumentException(controller.name + " has no VRTK_ControllerEvents");
-            bool trigger;
-            if (string.Equals(button, "Trigger", StringComparison.OrdinalIgnoreCase)) trigger = true;
-            else if (string.Equals(button, "Menu", StringComparison.OrdinalIgnoreCase)) trigger = false;
-            else throw new ArgumentException("unknown SteamVR button: " + button + " (Trigger or Menu)");
-            VRTK.VRTK_ControllerEvents.Schedule(events, trigger, down);
-        }
-
-        /// <summary>Press then release: down at the next frame, up at the one after.</summary>
-        public static void ViveClick(GameObject controller, string button)
-        {
-            ViveButton(controller, button, true);
-            ViveButton(controller, button, false);
-        }
 
         // ---- Platform servers ----
 

@@ -38,11 +38,6 @@ namespace Valve.VR
             trackingSpace = eOrigin;
             Debug.Log("[OpenVR] SetTrackingSpace " + eOrigin);
         }
-
-        public ETrackingUniverseOrigin GetTrackingSpace()
-        {
-            return trackingSpace;
-        }
     }
 
     public static class OpenVR

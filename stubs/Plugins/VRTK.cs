@@ -9,10 +9,7 @@ namespace VRTK
 {
     public struct ControllerInteractionEventArgs
     {
-        public uint controllerIndex;
         public float buttonPressure;
-        public Vector2 touchpadAxis;
-        public float touchpadAngle;
     }
 
     public delegate void ControllerInteractionEventHandler(object sender, ControllerInteractionEventArgs e);
@@ -30,18 +27,6 @@ namespace VRTK
         // Host button changes, each delivered at the frame it was scheduled for.
         struct Pending { public VRTK_ControllerEvents target; public bool trigger; public bool down; public int frame; }
         static readonly List<Pending> pending = new List<Pending>();
-
-        /// <summary>Schedules a button change: the next frame, or the frame after this button's
-        /// last scheduled change, so a press and a release fall in different frames.</summary>
-        internal static void Schedule(VRTK_ControllerEvents target, bool trigger, bool down)
-        {
-            int frame = Time.frameCount + 1;
-            foreach (Pending p in pending)
-            {
-                if (p.target == target && p.trigger == trigger && p.frame >= frame) frame = p.frame + 1;
-            }
-            pending.Add(new Pending { target = target, trigger = trigger, down = down, frame = frame });
-        }
 
         internal static void Deliver()
         {

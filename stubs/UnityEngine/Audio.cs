@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
     public class AudioClip : Object
     {
         int m_Samples = 44100;
@@ -14,9 +12,6 @@ namespace UnityEngine
         // A placeholder clip (as Resources makes for a blank file) is one second long.
         public AudioClip() { }
 
-        public int samples { get { return m_Samples; } }
-        public int frequency { get { return m_Frequency; } }
-        public int channels { get { return m_Channels; } }
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
@@ -38,20 +33,12 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float spatialBlend;
-        public bool playOnAwake = true;
-        public int priority = 128;
-        public float minDistance = 1f;
-        public float maxDistance = 500f;
-        public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_Start;
         [NonSerialized] bool m_Paused;
-        [NonSerialized] float m_PausedAt;
         [NonSerialized] float m_OneShotEnd;
-        [NonSerialized] AudioClip m_LastOneShot;
 
         static float Length(AudioClip c)
         {
@@ -80,25 +67,6 @@ namespace UnityEngine
             }
         }
 
-        // The clip last given to PlayOneShot (for the host and tests).
-        public AudioClip lastOneShot { get { return m_LastOneShot; } }
-
-        public float time
-        {
-            get
-            {
-                if (!m_Playing || clip == null) return 0f;
-                float now = m_Paused ? m_PausedAt : Time.time;
-                float e = Mathf.Max(0f, now - m_Start);
-                return loop ? e % Length(clip) : Mathf.Min(e, Length(clip));
-            }
-            set
-            {
-                float now = m_Paused ? m_PausedAt : Time.time;
-                m_Start = now - value;
-            }
-        }
-
         public void Play() { PlayDelayed(0f); }
 
         public void PlayDelayed(float delay)
@@ -109,36 +77,11 @@ namespace UnityEngine
             m_Start = Time.time + delay;
         }
 
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-
-        public void PlayOneShot(AudioClip c, float volumeScale)
-        {
-            if (!Active || c == null) return;
-            m_LastOneShot = c;
-            m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + Length(c));
-        }
-
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
             m_OneShotEnd = 0f;
-        }
-
-        public void Pause()
-        {
-            if (m_Paused) return;
-            m_Paused = true;
-            m_PausedAt = Time.time;
-        }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Paused = false;
-            float shift = Time.time - m_PausedAt;
-            m_Start += shift;
-            if (m_OneShotEnd > m_PausedAt) m_OneShotEnd += shift;
         }
     }
 

@@ -55,7 +55,6 @@ namespace UnityEngine
     {
         internal bool m_done;
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
     }
 
     internal static class Scheduler
@@ -159,11 +158,6 @@ namespace UnityEngine
                 if (co.owner == owner && ReferenceEquals(co.root, routine)) Kill(co);
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.owner == owner) Kill(routine);
-        }
-
         internal static void Stop(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in running.ToArray())
@@ -185,11 +179,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string name)
         {
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
         }
 
         internal static void RunInvokes()

@@ -31,34 +31,11 @@ namespace UnityEngine
         }
     }
 
-    public static class GUI
-    {
-        public static Color color = Color.white;
-        public static int depth;
-
-        public static void Label(Rect position, string text) { StandIn.GuiRecord(text); }
-        public static void Box(Rect position, string text) { StandIn.GuiRecord(text); }
-
-        // Nobody clicks: a button never reports a press.
-        public static bool Button(Rect position, string text)
-        {
-            StandIn.GuiRecord(text);
-            return false;
-        }
-    }
-
     public static class GUILayout
     {
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
         public static void Label(string text) { StandIn.GuiRecord(text); }
-        public static void Box(string text) { StandIn.GuiRecord(text); }
-
-        public static bool Button(string text)
-        {
-            StandIn.GuiRecord(text);
-            return false;
-        }
     }
 
     public static class Gizmos
@@ -66,10 +43,5 @@ namespace UnityEngine
         public static Color color = Color.white;
 
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }

@@ -169,18 +169,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
 
-        public void BroadcastMessage(string methodName) { Broadcast(methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { Broadcast(methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { Broadcast(methodName, null, false, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Broadcast(methodName, value, true, options); }
-
-        void Broadcast(string methodName, object value, bool hasArg, SendMessageOptions options)
-        {
-            List<GameObject> all = new List<GameObject>();
-            foreach (Transform t in m_transform.GetComponentsInChildren<Transform>()) all.Add(t.gameObject);
-            foreach (GameObject g in all) Engine.Send(g, methodName, value, hasArg, SendMessageOptions.DontRequireReceiver);
-        }
-
         // --- search (active scene objects only) ---
         public static GameObject Find(string name)
         {

@@ -49,14 +49,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { KeyState s; return keys.TryGetValue(key, out s) && s.up == Time.frameCount; }
 
         public static bool GetKey(string name) { return GetKey(Parse(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-        public static bool mousePresent { get { return false; } }
 
         // Key names as the engine spells them ("right", "left ctrl", "a", "1", "f12", "enter" ...).
         static KeyCode Parse(string name)

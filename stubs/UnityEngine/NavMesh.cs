@@ -5,9 +5,6 @@ namespace UnityEngine
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool updatePosition = true;
         public bool isStopped;
@@ -15,7 +12,6 @@ namespace UnityEngine
         [System.NonSerialized] bool m_HasPath;
 
         public bool pathPending { get { return false; } }
-        public bool hasPath { get { return m_HasPath; } }
 
         public float remainingDistance
         {
@@ -23,13 +19,6 @@ namespace UnityEngine
         }
 
         public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
-        public Vector3 velocity { get { return Vector3.zero; } }
-
-        public Vector3 destination
-        {
-            get { return m_Destination; }
-            set { SetDestination(value); }
-        }
 
         // The agent is put at the target at once (when enabled on an active object, as the engine
         // asks), or when resumed if it is stopped.
@@ -47,14 +36,6 @@ namespace UnityEngine
             if (!m_HasPath || isStopped) return;
             if (updatePosition) transform.position = m_Destination;
             m_HasPath = false;
-        }
-
-        public void Stop() { isStopped = true; }
-
-        public void Resume()
-        {
-            isStopped = false;
-            Arrive();
         }
     }
 }

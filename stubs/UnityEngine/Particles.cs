@@ -3,39 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-
     public class ParticleSystem : Component
     {
-        public struct MinMaxCurve
-        {
-            public ParticleSystemCurveMode mode;
-            public float constantMin;
-            public float constantMax;
-
-            public MinMaxCurve(float constant)
-            {
-                mode = ParticleSystemCurveMode.Constant;
-                constantMin = constant;
-                constantMax = constant;
-            }
-
-            public MinMaxCurve(float min, float max)
-            {
-                mode = ParticleSystemCurveMode.TwoConstants;
-                constantMin = min;
-                constantMax = max;
-            }
-
-            public float constant
-            {
-                get { return constantMax; }
-                set { constantMin = value; constantMax = value; }
-            }
-
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
-        }
-
         // Modules are views on the system, as in the engine: writing through a copy changes the system.
         public struct EmissionModule
         {
@@ -47,45 +16,9 @@ namespace UnityEngine
                 get { return ps.m_EmissionEnabled; }
                 set { ps.m_EmissionEnabled = value; }
             }
-
-            public MinMaxCurve rateOverTime
-            {
-                get { return ps.m_Rate; }
-                set { ps.m_Rate = value; }
-            }
-
-            public MinMaxCurve rate
-            {
-                get { return ps.m_Rate; }
-                set { ps.m_Rate = value; }
-            }
         }
 
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-
-            public float duration { get { return ps.duration; } set { ps.duration = value; } }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
-            public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
-            public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value.constant; } }
-            public MinMaxCurve startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value.constant; } }
-            public MinMaxCurve startSize { get { return ps.startSize; } set { ps.startSize = value.constant; } }
-            public Color startColor { get { return ps.startColor; } set { ps.startColor = value; } }
-            public float simulationSpeed { get { return ps.playbackSpeed; } set { ps.playbackSpeed = value; } }
-        }
-
-        public float duration = 5f;
-        public bool loop = true;
-        public bool playOnAwake = true;
-        public float startLifetime = 5f;
-        public float startSpeed = 5f;
-        public float startSize = 1f;
-        public Color startColor = Color.white;
-        public float playbackSpeed = 1f;
         bool m_EmissionEnabled = true;
-        MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
         [NonSerialized] bool m_Playing;
         [NonSerialized] bool m_Paused;
@@ -94,27 +27,9 @@ namespace UnityEngine
         [NonSerialized] float m_Time;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
-        public MainModule main { get { return new MainModule(this); } }
-
-        public float emissionRate
-        {
-            get { return m_Rate.constant; }
-            set { m_Rate = new MinMaxCurve(value); }
-        }
 
         public bool isPlaying { get { return m_Playing; } }
         public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
-        public int particleCount { get { return m_ParticleCount; } }
-
-        // Particles emitted by Emit(count) since the system was made (for the host and tests).
-        public int emittedCount { get { return m_EmittedTotal; } }
-
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
 
         public void Play() { Play(true); }
 
@@ -157,15 +72,6 @@ namespace UnityEngine
             if (count <= 0) return;
             m_ParticleCount += count;
             m_EmittedTotal += count;
-        }
-
-        public void Simulate(float t) { Simulate(t, true, true); }
-
-        public void Simulate(float t, bool withChildren, bool restart)
-        {
-            m_Time = restart ? t : m_Time + t;
-            m_Paused = true;
-            m_Playing = false;
         }
 
         void ForChildren(Action<ParticleSystem> act)

@@ -13,11 +13,7 @@ namespace UnityEngine
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
-    public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
 
     public struct Ray
     {
@@ -25,7 +21,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
         public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
     }
 
     public struct RaycastHit
@@ -36,15 +31,12 @@ namespace UnityEngine
         public float distance;
         public Collider collider { get { return m_collider; } }
         public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
     }
 
     public struct LayerMask
     {
         int m_mask;
-        public int value { get { return m_mask; } set { m_mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_mask; }
-        public static implicit operator LayerMask(int mask) { LayerMask m = new LayerMask(); m.m_mask = mask; return m; }
 
         static readonly string[] names = new string[32];
         static LayerMask()
@@ -54,23 +46,11 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public class PhysicMaterial : Object
     {
         public float bounciness;
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public PhysicMaterialCombine frictionCombine;
-        public PhysicMaterialCombine bounceCombine;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -81,71 +61,33 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicMaterial sharedMaterial;
         public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        public override Bounds bounds { get { Vector3 s = transform.lossyScale; float d = 2f * radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); return new Bounds(transform.TransformPoint(center), new Vector3(d, d, d)); } }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-        public bool convex;
     }
 
     public class Rigidbody : Component
     {
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         [NonSerialized] bool sleeping;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
             velocity += Change(force, mode);
-            sleeping = false;
-        }
-
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-
-        public void AddTorque(Vector3 torque, ForceMode mode)
-        {
-            if (isKinematic) return;
-            angularVelocity += Change(torque, mode);
             sleeping = false;
         }
 
@@ -161,7 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 
         // Force falls off linearly with distance; nothing beyond the radius.
@@ -175,10 +116,6 @@ namespace UnityEngine
             Vector3 n = dist > 0f ? dir / dist : Vector3.up;
             AddForce(n * explosionForce * scale, mode);
         }
-
-        public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
     }
 
     public struct ContactPoint
@@ -194,11 +131,7 @@ namespace UnityEngine
         internal ContactPoint[] m_contacts;
         internal Vector3 m_relativeVelocity;
         public GameObject gameObject { get { return m_other; } }
-        public Collider collider { get { return m_collider; } }
-        public Transform transform { get { return m_other.transform; } }
-        public Rigidbody rigidbody { get { return m_other.GetComponent<Rigidbody>(); } }
         public ContactPoint[] contacts { get { return m_contacts; } }
-        public Vector3 relativeVelocity { get { return m_relativeVelocity; } }
     }
 
     public static class Physics
@@ -207,7 +140,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         // Enabled colliders on active objects whose position lies within the radius.
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
@@ -241,18 +173,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool Raycast(Ray ray) { RaycastHit h; return Hit(ray.origin, ray.direction, DefaultRaycastLayers, out h); }
-        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Hit(ray.origin, ray.direction, DefaultRaycastLayers, out h); }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Hit(ray.origin, ray.direction, layerMask, out h); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Hit(ray.origin, ray.direction, DefaultRaycastLayers, out hitInfo); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Hit(ray.origin, ray.direction, DefaultRaycastLayers, out hitInfo); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(ray.origin, ray.direction, layerMask, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) { return Hit(ray.origin, ray.direction, layerMask, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Hit(origin, direction, DefaultRaycastLayers, out h); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Hit(origin, direction, DefaultRaycastLayers, out h); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Hit(origin, direction, layerMask, out h); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Hit(origin, direction, DefaultRaycastLayers, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Hit(origin, direction, DefaultRaycastLayers, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(origin, direction, layerMask, out hitInfo); }
     }
 }

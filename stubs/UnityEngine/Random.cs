@@ -15,12 +15,6 @@ namespace UnityEngine
 
         internal static void Reseed() { Seed(lastSeed); }
 
-        public static int seed
-        {
-            get { return lastSeed; }
-            set { Seed(value); }
-        }
-
         // 0..1, both ends included.
         public static float value
         {

@@ -4,15 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public int cullingMask = -1;
-
         // The first enabled camera on an active object tagged MainCamera.
         public static Camera main
         {
@@ -36,10 +29,8 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public LightType type = LightType.Point;
-        public Color color = Color.white;
         public float intensity = 1f;
         public float range = 10f;
-        public float spotAngle = 30f;
         public LightShadows shadows = LightShadows.None;
     }
 
@@ -56,8 +47,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 
         public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }
 
@@ -132,20 +121,15 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer { }
-
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[] { Vector3.zero, new Vector3(0f, 0f, 1f) };
-        public bool useWorldSpace = true;
         public float startWidth = 1f;
         public float endWidth = 1f;
         public Color startColor = Color.white;
@@ -162,29 +146,12 @@ namespace UnityEngine
             }
         }
 
-        public int numPositions
-        {
-            get { return positionCount; }
-            set { positionCount = value; }
-        }
-
-        public void SetVertexCount(int count) { positionCount = count; }
-
         // Like the engine, an index outside positionCount is ignored.
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length) return;
             Vector3[] p = (Vector3[])m_Positions.Clone();
             p[index] = position;
-            m_Positions = p;
-        }
-
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            Vector3[] p = (Vector3[])m_Positions.Clone();
-            Array.Copy(positions, p, Math.Min(p.Length, positions.Length));
             m_Positions = p;
         }
 
@@ -196,9 +163,6 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
-        public Font font;
-        public float characterSize = 1f;
     }
 
     public class Material : Object
@@ -227,12 +191,6 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
 
         // An unset colour reads white (the usual shader default).
@@ -243,26 +201,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return textures.TryGetValue(propertyName, out t) ? t : null;
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName)
-                || propertyName == "_Color" || propertyName == "_MainTex";
-        }
     }
 
     public class Shader : Object
@@ -326,8 +264,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Material material;
-
         public Font() { }
     }
 
@@ -341,11 +277,5 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { m_text = text ?? ""; }
         public string text { get { return m_text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text); } }
         public override string ToString() { return m_text; }
     }
 

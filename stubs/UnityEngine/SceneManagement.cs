@@ -12,9 +12,6 @@ namespace UnityEngine.SceneManagement
         internal int index;
         internal string m_name;
         public string name { get { return m_name; } }
-        public int buildIndex { get { return index; } }
-        public bool isLoaded { get { return m_name != null; } }
-        public bool IsValid() { return m_name != null; }
         public static bool operator ==(Scene a, Scene b) { return a.index == b.index && a.m_name == b.m_name; }
         public static bool operator !=(Scene a, Scene b) { return !(a == b); }
         public override bool Equals(object o) { return o is Scene && (Scene)o == this; }
@@ -32,11 +29,9 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Request(IndexOf(sceneName), sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Request(sceneBuildIndex, sceneBuildIndex.ToString()); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Request(IndexOf(sceneName), sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Request(sceneBuildIndex, sceneBuildIndex.ToString()); }
 
         static int IndexOf(string sceneName)
         {

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.VR: VRSettings, VRDevice, InputTracking, VRNode): state only, no headset.
 namespace UnityEngine.VR
 {
-    public enum VRNode { LeftEye, RightEye, CenterEye, Head, LeftHand, RightHand }
-
     public static class VRSettings
     {
         public static bool enabled = true;
@@ -20,12 +18,6 @@ namespace UnityEngine.VR
         }
     }
 
-    public static class VRDevice
-    {
-        public static bool isPresent { get { return VRSettings.enabled; } }
-        public static string model { get { return VRSettings.loadedDeviceName; } }
-    }
-
     public static class InputTracking
     {
         // Times Recenter was called since the last reset (for the host and tests).
@@ -36,8 +28,5 @@ namespace UnityEngine.VR
             recenterCount++;
             Debug.Log("[InputTracking] Recenter");
         }
-
-        public static Vector3 GetLocalPosition(VRNode node) { return Vector3.zero; }
-        public static Quaternion GetLocalRotation(VRNode node) { return Quaternion.identity; }
     }
 }

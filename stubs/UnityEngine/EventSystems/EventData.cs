@@ -1,17 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine.EventSystems event data): BaseEventData, AxisEventData, PointerEventData, RaycastResult.
+// Stand-in for the Unity engine (UnityEngine.EventSystems event data): BaseEventData, PointerEventData, RaycastResult.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public enum MoveDirection { Left, Up, Right, Down, None }
-
     public abstract class AbstractEventData
     {
         protected bool m_Used;
 
         public virtual void Reset() { m_Used = false; }
-        public virtual void Use() { m_Used = true; }
-        public virtual bool used { get { return m_Used; } }
     }
 
     public class BaseEventData : AbstractEventData
@@ -20,24 +16,11 @@ namespace UnityEngine.EventSystems
 
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
 
-        public BaseInputModule currentInputModule { get { return m_EventSystem.currentInputModule; } }
-
         // The selection of the event system the data belongs to.
         public GameObject selectedObject
         {
             get { return m_EventSystem.currentSelectedGameObject; }
             set { m_EventSystem.SetSelectedGameObject(value, this); }
-        }
-    }
-
-    public class AxisEventData : BaseEventData
-    {
-        public Vector2 moveVector { get; set; }
-        public MoveDirection moveDir { get; set; }
-
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-            moveDir = MoveDirection.None;
         }
     }
 
@@ -71,11 +54,8 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector3 worldPosition { get; set; }
-        public Vector3 worldNormal { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
@@ -90,49 +70,18 @@ namespace UnityEngine.EventSystems
                 m_PointerPress = value;
             }
         }
-
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; } }
-        public Camera pressEventCamera { get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; } }
-
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 
     public struct RaycastResult
     {
         GameObject m_GameObject;
 
-        public BaseRaycaster module;
         public float distance;
-        public float index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
 
         public GameObject gameObject
         {
             get { return m_GameObject; }
             set { m_GameObject = value; }
-        }
-
-        // The stand-in has no raycasters, so a hit needs only its object (module may stay null).
-        public bool isValid { get { return m_GameObject != null; } }
-
-        public void Clear()
-        {
-            m_GameObject = null;
-            module = null;
-            distance = 0f;
-            index = 0f;
-            depth = 0;
-            sortingLayer = 0;
-            sortingOrder = 0;
-            worldPosition = Vector3.zero;
-            worldNormal = Vector3.up;
-            screenPosition = Vector2.zero;
         }
 
         public override string ToString()

@@ -3,17 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class BaseRaycaster : UIBehaviour
-    {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-        public abstract Camera eventCamera { get; }
-    }
-
     public abstract class BaseInputModule : UIBehaviour
     {
-        [System.NonSerialized] protected List<RaycastResult> m_RaycastResultCache = new List<RaycastResult>();
-
-        [System.NonSerialized] AxisEventData m_AxisEventData;
         [System.NonSerialized] BaseEventData m_BaseEventData;
         [System.NonSerialized] EventSystem m_EventSystem;
 
@@ -33,27 +24,6 @@ namespace UnityEngine.EventSystems
         }
 
         public abstract void Process();
-
-        protected static RaycastResult FindFirstRaycast(List<RaycastResult> candidates)
-        {
-            foreach (RaycastResult r in candidates)
-            {
-                if (r.gameObject != null) return r;
-            }
-            return new RaycastResult();
-        }
-
-        protected static MoveDirection DetermineMoveDirection(float x, float y)
-        {
-            return DetermineMoveDirection(x, y, 0.6f);
-        }
-
-        protected static MoveDirection DetermineMoveDirection(float x, float y, float deadZone)
-        {
-            if (x * x + y * y < deadZone * deadZone) return MoveDirection.None;
-            if (System.Math.Abs(x) > System.Math.Abs(y)) return x > 0 ? MoveDirection.Right : MoveDirection.Left;
-            return y > 0 ? MoveDirection.Up : MoveDirection.Down;
-        }
 
         protected static GameObject FindCommonRoot(GameObject g1, GameObject g2)
         {
@@ -106,15 +76,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        protected virtual AxisEventData GetAxisEventData(float x, float y, float moveDeadZone)
-        {
-            if (m_AxisEventData == null) m_AxisEventData = new AxisEventData(eventSystem);
-            m_AxisEventData.Reset();
-            m_AxisEventData.moveVector = new Vector2(x, y);
-            m_AxisEventData.moveDir = DetermineMoveDirection(x, y, moveDeadZone);
-            return m_AxisEventData;
-        }
-
         protected virtual BaseEventData GetBaseEventData()
         {
             if (m_BaseEventData == null) m_BaseEventData = new BaseEventData(eventSystem);
@@ -122,7 +83,6 @@ namespace UnityEngine.EventSystems
             return m_BaseEventData;
         }
 
-        public virtual bool IsPointerOverGameObject(int pointerId) { return false; }
         public virtual bool ShouldActivateModule() { return enabled && gameObject.activeInHierarchy; }
         public virtual void DeactivateModule() { }
         public virtual void ActivateModule() { }
@@ -133,9 +93,6 @@ namespace UnityEngine.EventSystems
     public abstract class PointerInputModule : BaseInputModule
     {
         public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
 
         [System.NonSerialized] protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
@@ -151,52 +108,10 @@ namespace UnityEngine.EventSystems
             return false;
         }
 
-        protected void RemovePointerData(PointerEventData data)
-        {
-            m_PointerData.Remove(data.pointerId);
-        }
-
-        protected PointerEventData GetLastPointerEventData(int id)
-        {
-            PointerEventData data;
-            GetPointerData(id, out data, false);
-            return data;
-        }
-
-        protected void CopyFromTo(PointerEventData from, PointerEventData to)
-        {
-            to.position = from.position;
-            to.delta = from.delta;
-            to.scrollDelta = from.scrollDelta;
-            to.pointerCurrentRaycast = from.pointerCurrentRaycast;
-            to.pointerEnter = from.pointerEnter;
-        }
-
         // The hovered object follows the current raycast.
         protected virtual void ProcessMove(PointerEventData pointerEvent)
         {
             HandlePointerExitAndEnter(pointerEvent, pointerEvent.pointerCurrentRaycast.gameObject);
-        }
-
-        protected virtual void ProcessDrag(PointerEventData pointerEvent)
-        {
-            if (pointerEvent.pointerDrag == null || !pointerEvent.IsPointerMoving()) return;
-            if (!pointerEvent.dragging)
-            {
-                bool far = !pointerEvent.useDragThreshold
-                    || (pointerEvent.pressPosition - pointerEvent.position).sqrMagnitude >= (float)eventSystem.pixelDragThreshold * eventSystem.pixelDragThreshold;
-                if (!far) return;
-                ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.beginDragHandler);
-                pointerEvent.dragging = true;
-            }
-            if (pointerEvent.pointerPress != pointerEvent.pointerDrag)
-            {
-                ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerUpHandler);
-                pointerEvent.eligibleForClick = false;
-                pointerEvent.pointerPress = null;
-                pointerEvent.rawPointerPress = null;
-            }
-            ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.dragHandler);
         }
 
         // Pressed: down to the hit (or its parent that takes it) and the press is remembered.
@@ -251,17 +166,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public override bool IsPointerOverGameObject(int pointerId) { return false; }
-
-        protected void ClearSelection()
-        {
-            BaseEventData baseEventData = GetBaseEventData();
-            foreach (PointerEventData pointer in m_PointerData.Values)
-                HandlePointerExitAndEnter(pointer, null);
-            m_PointerData.Clear();
-            eventSystem.SetSelectedGameObject(null, baseEventData);
-        }
-
         // A press on something that is not the selection (nor selectable) clears the selection.
         protected void DeselectIfSelectionChanged(GameObject currentOverGo, BaseEventData pointerEvent)
         {
@@ -282,18 +186,6 @@ namespace UnityEngine.EventSystems
         protected class MouseState
         {
             readonly List<ButtonState> m_TrackedButtons = new List<ButtonState>();
-
-            public bool AnyPressesThisFrame()
-            {
-                foreach (ButtonState b in m_TrackedButtons) if (b.eventData.PressedThisFrame()) return true;
-                return false;
-            }
-
-            public bool AnyReleasesThisFrame()
-            {
-                foreach (ButtonState b in m_TrackedButtons) if (b.eventData.ReleasedThisFrame()) return true;
-                return false;
-            }
 
             public ButtonState GetButtonState(PointerEventData.InputButton button)
             {

@@ -10,6 +10,5 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy() { }
 
         public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
-        public bool IsDestroyed() { return this == null; }
     }
 }

@@ -6,15 +6,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     // Listeners added by code stand in for the calls a scene wires; Instantiate copies them with the event.
     [Serializable]
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() { return 0; }
-        public abstract void RemoveAllListeners();
     }
 
     [Serializable]
@@ -25,8 +21,6 @@ namespace UnityEngine.Events
         List<UnityAction> Calls { get { if (m_Calls == null) m_Calls = new List<UnityAction>(); return m_Calls; } }
 
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public override void RemoveAllListeners() { Calls.Clear(); }
 
         public void Invoke()
         {
@@ -42,29 +36,10 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> Calls { get { if (m_Calls == null) m_Calls = new List<UnityAction<T0>>(); return m_Calls; } }
 
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
-        public override void RemoveAllListeners() { Calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Calls.ToArray()) call(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
-
-        List<UnityAction<T0, T1>> Calls { get { if (m_Calls == null) m_Calls = new List<UnityAction<T0, T1>>(); return m_Calls; } }
-
-        public void AddListener(UnityAction<T0, T1> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Calls.Remove(call); }
-        public override void RemoveAllListeners() { Calls.Clear(); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (UnityAction<T0, T1> call in Calls.ToArray()) call(arg0, arg1);
         }
     }
 }

@@ -36,16 +36,10 @@ namespace UnityEngine.UI
         // Enabled selectables, searched by automatic navigation.
         internal static readonly List<Selectable> s_List = new List<Selectable>();
 
-        public static List<Selectable> allSelectables { get { return s_List; } }
-
         [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
-        [SerializeField] Graphic m_TargetGraphic;
         [SerializeField] bool m_Interactable = true;
 
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         protected override void OnEnable()
         {
@@ -81,75 +75,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        // The nearest enabled, interactable selectable in the direction, scored as the engine does
-        // (in front, close and straight ahead wins).
-        public Selectable FindSelectable(Vector3 dir)
-        {
-            dir = dir.normalized;
-            Vector3 pos = transform.position;
-            float maxScore = float.NegativeInfinity;
-            Selectable best = null;
-            foreach (Selectable sel in s_List.ToArray())
-            {
-                if (sel == null || sel == this) continue;
-                if (!sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
-                Vector3 v = sel.transform.position - pos;
-                float dot = Vector3.Dot(dir, v);
-                if (dot <= 0f) continue;
-                float score = dot / v.sqrMagnitude;
-                if (score > maxScore)
-                {
-                    maxScore = score;
-                    best = sel;
-                }
-            }
-            return best;
-        }
-
-        public virtual Selectable FindSelectableOnLeft()
-        {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnLeft;
-            if ((m_Navigation.mode & Navigation.Mode.Horizontal) != 0) return FindSelectable(transform.rotation * Vector3.left);
-            return null;
-        }
-
-        public virtual Selectable FindSelectableOnRight()
-        {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnRight;
-            if ((m_Navigation.mode & Navigation.Mode.Horizontal) != 0) return FindSelectable(transform.rotation * Vector3.right);
-            return null;
-        }
-
-        public virtual Selectable FindSelectableOnUp()
-        {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnUp;
-            if ((m_Navigation.mode & Navigation.Mode.Vertical) != 0) return FindSelectable(transform.rotation * Vector3.up);
-            return null;
-        }
-
-        public virtual Selectable FindSelectableOnDown()
-        {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnDown;
-            if ((m_Navigation.mode & Navigation.Mode.Vertical) != 0) return FindSelectable(transform.rotation * Vector3.down);
-            return null;
-        }
-
-        void Navigate(AxisEventData eventData, Selectable sel)
-        {
-            if (sel != null && sel.IsActive()) eventData.selectedObject = sel.gameObject;
-        }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right: Navigate(eventData, FindSelectableOnRight()); break;
-                case MoveDirection.Up: Navigate(eventData, FindSelectableOnUp()); break;
-                case MoveDirection.Left: Navigate(eventData, FindSelectableOnLeft()); break;
-                case MoveDirection.Down: Navigate(eventData, FindSelectableOnDown()); break;
-            }
-        }
-
         // A left press on an interactable, navigable selectable selects it.
         public virtual void OnPointerDown(PointerEventData eventData)
         {
@@ -163,12 +88,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerExit(PointerEventData eventData) { }
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -177,8 +96,6 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 
         void Press()
         {
@@ -209,21 +126,10 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, false); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, false); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, false); } }
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
         public virtual float value
         {
             get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
             set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get { return m_MaxValue == m_MinValue ? 0f : (value - m_MinValue) / (m_MaxValue - m_MinValue); }
-            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Math.Max(0f, Math.Min(1f, value)); }
         }
 
         // Clamped to min..max (rounded for whole numbers); listeners hear only a change.
