@@ -126,6 +126,11 @@ public class RoundTests : PlayTest
         Assert.Equal(State.GAMEOVER, GC.STATE);
         Do("wait 4");
         Assert.Equal("GAME OVER", Shows("Menu_Result/UIText_Result"));
+
+        CloseAchievementPopups();
+        Press("Menu_Result/Button_Quit", 3);   // back to the page of the mode just played
+        Assert.Contains("menu: Menu_SinglePlay", Do("screen Menu_SinglePlay/GameModeTitle"));
+        Assert.Equal(GAMEMODE.SURVIVAL, GD.gameMode);
     }
 
     [Fact]

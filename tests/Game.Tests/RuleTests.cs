@@ -57,6 +57,17 @@ public class RuleTests : PlayTest
     }
 
     [Fact]
+    public void ABoxThrownAboveItsStartRecordsItsHeight()
+    {
+        Play("1-1");
+        Transform box = GC.zone.CBC.transform.Find("ContainerBox_28");
+        box.position += new Vector3(0f, 40f, 0f);   // bounced up by the physics
+        Do("wait 0.5");
+        Do("drop " + BoxOf("ContainerRed"), "wait 4");   // a wrong colour ends the round
+        Assert.True(SaveDataManager.GetInstance.GetDataToValue<int>(Quadavik.SaveSystem.UserData.PROGRESS.MaxHeight) >= 40);
+    }
+
+    [Fact]
     public void TheTimeBombEndsASurvivalTurnThatRunsOver()
     {
         Play("1-3");
