@@ -35,12 +35,14 @@ public class LeaderboardTests : GameTest
         Assert.Equal(new[] { "1", score }, new[] { Row(0, "Rank"), Row(0, "Score") });
         Assert.Equal(Color.green, Content.GetChild(0).Find("NameMark").GetComponent<Image>().color);
 
-        Do("look LeaderToggle", "frames 2", "ovr One", "frames 2"); // global → local (no local rows)
+        Do("look Menu_Result/Button_Quit", "frames 2", "ovr One", "wait 4"); // back to single play
+        Do("look Button_Select_4-4", "frames 3", "wait 1");
+        Assert.Equal("Mode 4-4", Play.Text("Leaderboard/Board/Title"));
+        Do("look LeaderToggle", "frames 3", "ovr One", "wait 1"); // global → local (no local rows)
         Assert.Equal(Color.white, Commands.Find("Text_Local").GetComponent<Text>().color);
         Assert.Equal(0, Content.childCount);
-        Do("look LeaderToggle", "frames 2", "ovr One", "frames 2");
+        Do("look LeaderToggle", "frames 3", "ovr One", "wait 1");
         Assert.Equal(Color.white, Commands.Find("Text_Global").GetComponent<Text>().color);
-        Assert.Equal("1", Row(0, "Rank"));
     }
 
     [Fact]

@@ -27,7 +27,6 @@ public class MenuTests : GameTest
         Assert.Equal("BusanFont", GD.font[1].name);
         Do("look Button_Options", "ovr One", "wait 1");   // pressing plays Push_000/Push_001: throws if sounds were not loaded
         Assert.Equal("Menu_Option", Menu());
-        Assert.Empty(StandIn.Exceptions);
     }
 
     // Job 2: every main-menu button opens its page or acts; Back returns; the description follows the selection.

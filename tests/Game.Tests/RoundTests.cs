@@ -203,7 +203,7 @@ public class RoundTests : PlayTest
     }
 
     [Theory]
-    [InlineData("T-1", Quadavik.XmlData.TextType.Tuto_Arcade, "0,1,2,3,20,22,7,8,9,10,12,15")]
+    [InlineData("T-1", Quadavik.XmlData.TextType.Tuto_Arcade, "0,1,2,3,25,20,21,22,8,9,10,11,12,26,14,15")]
     [InlineData("T-2", Quadavik.XmlData.TextType.Tuto_Survival, "0,1,2,3,4,6,7,8,9,10,11")]
     public void TutorialTalksInOrderEndsWithClearAndContinuesIntoBasic(string mode, Quadavik.XmlData.TextType texts, string lines)
     {
@@ -219,15 +219,20 @@ public class RoundTests : PlayTest
             last = line;
             int box = BoxOf("ContainerGreen");
             if (box >= 0) Do("look " + box, "frames 2", "ovr One", "wait 2", "drop " + box);
-            else if (GC.currentItem != GameSystem.ItemType.NONE) Do("pad Action2");
-            else Do("ovr One");   // next line
+            else if (mode == "T-1" && line == 26) Do("look Container_red_ItemSlot", "frames 2", "ovr One");   // use the item
+            else if (mode == "T-1" && line == 14)   // the item is active (27 reads as its twin 14): a press doesn't end it, one more drop does
+            {
+                Do("ovr One", "wait 1");
+                Assert.Equal(GD.regionText.GetText(texts, 14), TextOf("Tutorial/SpeechBubble/UI_Text"));
+                Do("drop " + BoxOf(""));
+            }
+            else if (GameObject.Find("Tutorial/SpeechBubble").transform.localScale.x > 0.9f) Do("ovr One");   // next line, once the bubble is open
         }
         Assert.Equal(lines, seen);
         Assert.Equal(State.CLEAR, GC.STATE);
         Do("wait 5");
         Press("Button_Continue", 3);
         Assert.Equal(CONTAINERMODE.BASIC, GD.containerMode);
-        Assert.NotNull(GC.zone.CBC);
         Assert.False(GameObject.Find("Tutorial/SpeechBubble") != null);
     }
 

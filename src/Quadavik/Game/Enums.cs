@@ -39,6 +39,6 @@ namespace Quadavik.Game
         Touch,
         Remote,
         GamePad,
-        Oculus,
+        Oculus = Touch,
     }
 }

@@ -116,11 +116,9 @@ namespace Quadavik.LeaderboardSystem
         {
             maxShowCount = 500;
 
-            // Sized for two sets of modes plus one extra slot, but the loop fills only the first
-            // MAX_MODECOUNT * 2 lists; the last slot stays null.
             regionData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
             worldData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
-            for (int i = 0; i < (int)(MAX_MODECOUNT * 2); i++)
+            for (int i = 0; i < (int)(MAX_MODECOUNT * 2) + 1; i++)
             {
                 regionData[i] = new List<LeaderData>();
                 worldData[i] = new List<LeaderData>();
