@@ -35,6 +35,16 @@ public static class Commands
                 case "touch": StandIn.Touch(arg == "down"); break;
                 case "touchpad": StandIn.Touchpad(Num(arg), Num(a[2])); break;
                 case "remote": StandIn.RemoteConnected(arg == "on"); break;
+                case "trigger":
+                case "menu":
+                    {
+                        bool left = arg != null && arg.ToUpperInvariant() == "L";
+                        SteamVR_ControllerManager steam = UnityEngine.Object.FindObjectOfType<SteamVR_ControllerManager>();
+                        GameObject controller = steam != null ? (left ? steam.left : steam.right) : Find(left ? "RemotePointerL" : "RemotePointerR");
+                        if (controller == null) return "no controller";
+                        StandIn.ViveClick(controller, a[0] == "trigger");
+                        break;
+                    }
                 case "look":
                     if (arg == null || arg == "none") StandIn.PointedAt = null;
                     else

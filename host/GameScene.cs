@@ -150,7 +150,7 @@ public static partial class GameScene
         arm.AddComponent<BoxCollider>();
         arm.AddComponent<Rigidbody>().isKinematic = true;
         GameObject trolley = Obj("Trolley", arm);
-        GameObject hand = Model("HandR", pivot, "Hand_P1");
+        GameObject hand = Model("Hand", pivot, "Hand_P1");
         hand.transform.localPosition = new Vector3(0, -1.622f, -15f);
         hand.transform.localScale = new Vector3(2, 2, 2);
         hand.AddComponent<SphereCollider>().radius = 0.5f;

@@ -269,6 +269,7 @@ public static class MainScene
         {
             int i = (int)k;
             UI_ModeAchievement b = Button<UI_ModeAchievement>(p, "Button_Achievement_" + k, -1, null);
+            b.transform.Find("UI_Lock").GetComponent<Image>().enabled = false;   // its empty OnAwake leaves the lock as built
             b.transform.localPosition = new Vector3(i % 8 * 10 - 35, 20 - i / 8 * 10, 0);
             Set(b, "imageAchieve", Img("Icon", b.transform));
             BGFX_sineRotate wobble = b.gameObject.AddComponent<BGFX_sineRotate>();

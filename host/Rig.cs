@@ -4,8 +4,9 @@ using static Make;
 
 /// <summary>
 /// The player's camera rig as the scenes and the PSVR prefab hold it: CameraHolder with the main
-/// camera (and its fade sprite), vignette and blind meshes, gaze pointer, remote pointers L/R and
-/// the EventSystem with the gaze and keyboard input modules.
+/// camera (and its fade sprite), vignette and blind meshes, gaze pointer, remote pointers L/R (on
+/// Steam on the controllers), the player's hands HandL/HandR and the EventSystem with the gaze and
+/// keyboard input modules.
 /// </summary>
 public static class Rig
 {
@@ -55,14 +56,19 @@ public static class Rig
         OVRProgressIndicator progress = Add<OVRProgressIndicator>("Progress", gaze.transform);
         progress.progressImage = Mesh("ProgressImage", progress.transform, "GazeRing");
 
-        holder.remotePointerL = Pointer("RemotePointerL", t);
-        holder.remotePointerR = Pointer("RemotePointerR", t);
+        Transform left = t, right = t;
         if (steam)
         {
             SteamVR_ControllerManager manager = root.AddComponent<SteamVR_ControllerManager>();
-            manager.left = holder.remotePointerL.gameObject;
-            manager.right = holder.remotePointerR.gameObject;
+            manager.left = Controller("Controller (left)", t);
+            manager.right = Controller("Controller (right)", t);
+            left = manager.left.transform;
+            right = manager.right.transform;
         }
+        holder.remotePointerL = Pointer("RemotePointerL", left);
+        holder.remotePointerR = Pointer("RemotePointerR", right);
+        Go("HandL", t).AddComponent<SphereCollider>();
+        Go("HandR", t).AddComponent<SphereCollider>();
 
         GameObject es = Go("EventSystem", t);
         holder.eventSystem = es.AddComponent<EventSystem>();
@@ -73,9 +79,15 @@ public static class Rig
 
     static RemotePointer Pointer(string name, Transform parent)
     {
+        return Controller(name, parent).AddComponent<RemotePointer>();
+    }
+
+    /// <summary>A tracked controller: its buttons raise VRTK events (`trigger`, `menu`).</summary>
+    static GameObject Controller(string name, Transform parent)
+    {
         GameObject go = Go(name, parent);
         go.AddComponent<VRTK.VRTK_ControllerEvents>();
-        return go.AddComponent<RemotePointer>();
+        return go;
     }
 
     /// <summary>Prefab `CameraHolder/CameraHolder_PSVR`.</summary>

@@ -105,8 +105,17 @@ namespace UnityEngine
 
         public static void Collide(GameObject a, GameObject b) { Contact("OnCollisionEnter", a, b); }
 
+        // The engine reports no contact of an inactive object or of one whose colliders are all disabled.
+        static bool Touchable(GameObject go)
+        {
+            if (go == null || go.isAsset || !go.activeInHierarchy) return false;
+            foreach (Collider c in go.GetComponentsInChildren<Collider>()) if (c.enabled) return true;
+            return false;
+        }
+
         static void Contact(string message, GameObject a, GameObject b)
         {
+            if (!Touchable(a) || !Touchable(b)) return;
             Vector3 point = a.transform.position;
             Collision toA = MakeCollision(a, b, point), toB = MakeCollision(b, a, point);
             Deliver(a, message, toA);
@@ -133,6 +142,7 @@ namespace UnityEngine
 
         static void Trigger(string message, GameObject trigger, GameObject other)
         {
+            if (!Touchable(trigger) || !Touchable(other)) return;
             Collider ct = ColliderOf(trigger), co = ColliderOf(other);
             Deliver(trigger, message, co);
             Deliver(other, message, ct);

@@ -46,6 +46,13 @@ namespace UnityEngine
 
         // ---- SteamVR controllers (VRTK.VRTK_ControllerEvents on the controller object) ----
 
+        /// <summary>Presses and releases the controller's trigger (or menu button): down the next
+        /// frame, up the frame after.</summary>
+        public static void ViveClick(GameObject controller, bool trigger)
+        {
+            VRTK.VRTK_ControllerEvents.Click(controller.GetComponent<VRTK.VRTK_ControllerEvents>(), trigger);
+        }
+
         // ---- Platform servers ----
 
         /// <summary>Empties the Oculus and Steam servers' leaderboards and achievements (they

@@ -1,5 +1,5 @@
 // Stand-in for the VRTK toolkit (namespace VRTK): controller button events raised from the host's
-// controller buttons (StandIn.ViveButton / ViveClick), and the simple laser pointer RemotePointer
+// controller buttons (StandIn.ViveClick), and the simple laser pointer RemotePointer
 // builds on (beam and tip objects, visibility, origin, length).
 using System;
 using System.Collections.Generic;
@@ -41,6 +41,13 @@ namespace VRTK
         }
 
         internal static void ClearPending() { pending.Clear(); }
+
+        /// <summary>The trigger (or the menu button) goes down the next frame and up the frame after.</summary>
+        internal static void Click(VRTK_ControllerEvents target, bool trigger)
+        {
+            pending.Add(new Pending { target = target, trigger = trigger, down = true, frame = Time.frameCount + 1 });
+            pending.Add(new Pending { target = target, trigger = trigger, down = false, frame = Time.frameCount + 2 });
+        }
 
         void Raise(bool trigger, bool down)
         {

@@ -102,6 +102,20 @@ public class RoundTests : PlayTest
     }
 
     [Fact]
+    public void RemoteSchemeRoundSelectsByTriggerAndScores()
+    {
+        Boot();
+        Do("remote on", "wait 2", "pad Action1", "wait 1");
+        Do("look Button_Single", "frames 3", "trigger", "wait 4", "look Button_Select_1-1", "frames 3", "trigger", "wait 4");
+        Assert.Equal("CS_Game", SceneManager.GetActiveScene().name);
+        int box = BoxOf(Target);
+        Do("look " + box, "frames 3", "trigger", "frames 2");
+        Assert.Equal("ContainerBox_" + box, GC.selectedContainer.name);
+        Do("drop " + box, "wait 0.1");
+        Assert.Equal("1100", Shows("Menu_Game/Mode_Arcade/Score/UI_Text"));
+    }
+
+    [Fact]
     public void SurvivalTurnsWaitForATouchAllowThreeDropsAndEndOnAFourth()
     {
         Play("1-3");
@@ -109,7 +123,9 @@ public class RoundTests : PlayTest
         Assert.Equal(State.STANDBY, GC.STATE);
         Assert.Equal("[ 30.00 ]", TextOf("Zones/Zone_0/TimeBomb/UIText_BombTime"));
 
-        Do("hit 12", "wait 1");
+        Do("hit 12 Hand", "wait 1");   // the crane's own hand, hidden in hand mode, touches nothing
+        Assert.Equal(State.STANDBY, GC.STATE);
+        Do("hit 12", "wait 1");        // the player's hand
         Assert.Equal(State.GAMEPLAY, GC.STATE);
         Assert.Equal("0/3", Shows("Menu_Game/Mode_Survival/TurnCount/UI_Text"));
         string ticking = TextOf("Zones/Zone_0/TimeBomb/UIText_BombTime");

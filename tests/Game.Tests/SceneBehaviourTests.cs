@@ -24,7 +24,7 @@ public class SceneBehaviourTests : GameTest
         Assert.False(Commands.Find("SearchLight_0").GetComponent<Light>().enabled);
 
         Do("look Button_Select_1-3", "frames 2", "ovr One", "wait 4"); // survival round: night
-        Light hand = Commands.Find("HandR/HandLight").GetComponent<Light>();
+        Light hand = Commands.Find("Hand/HandLight").GetComponent<Light>();
         Assert.Equal(new object[] { 80f, LightShadows.Soft }, new object[] { hand.range, hand.shadows });
         Assert.True(Commands.Find("Zone_0/ContainerPlatform/SearchLight1").GetComponent<Light>().enabled);
     }
@@ -56,6 +56,7 @@ public class SceneBehaviourTests : GameTest
         teaser.gameObject.AddComponent<TeaserBlink>().textMesh = teaser;
         HideWhenNearCamera hider = new GameObject("Hider").AddComponent<HideWhenNearCamera>();
         hider.hideTogether = new Renderer[] { hider.gameObject.AddComponent<MeshRenderer>() };
+        hider.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         hider.hideTogether[0].sharedMaterial = Make.Mat("Crane");
         GameObject near = new GameObject("NearCollider_Head");
         near.AddComponent<BoxCollider>();

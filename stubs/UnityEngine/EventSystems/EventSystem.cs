@@ -5,23 +5,14 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
     {
-        // Enabled event systems in the order they were enabled; the last one is current.
+        // Enabled event systems in the order they were enabled; the first one is current.
         internal static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
         [System.NonSerialized] GameObject m_CurrentSelected;
         [System.NonSerialized] BaseInputModule m_CurrentInputModule;
         [System.NonSerialized] bool m_SelectionGuard;
 
-        public static EventSystem current
-        {
-            get { return s_Systems.Count > 0 ? s_Systems[s_Systems.Count - 1] : null; }
-            set
-            {
-                if (value == null) return;
-                s_Systems.Remove(value);
-                s_Systems.Add(value);
-            }
-        }
+        public static EventSystem current { get { return s_Systems.Count > 0 ? s_Systems[0] : null; } }
 
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
