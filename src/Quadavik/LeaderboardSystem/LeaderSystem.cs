@@ -118,7 +118,7 @@ namespace Quadavik.LeaderboardSystem
 
             regionData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
             worldData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
-            for (int i = 0; i < (int)(MAX_MODECOUNT * 2) + 1; i++)
+            for (int i = 0; i < regionData.Length; i++)
             {
                 regionData[i] = new List<LeaderData>();
                 worldData[i] = new List<LeaderData>();
