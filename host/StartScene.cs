@@ -42,7 +42,8 @@ public static class StartScene
 
     public static void Loading()
     {
-        Rig.Camera("Main Camera", null);
+        if (GameData.GetInstance.platform == PLATFORM.PS4) Rig.Camera("Main Camera", null);
+        else Rig.Scene();
         SceneLoading loading = Add<SceneLoading>("SceneLoading");
         loading.loadingText = Tr("LoadingText", loading.transform, 46);
     }

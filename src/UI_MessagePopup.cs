@@ -13,6 +13,7 @@ public class UI_MessagePopup : MonoBehaviour
     CustomController control;
     private bool isHiding;
     private bool isSkippable = true;
+    private bool isLocking;
 
     public string SoundToPlay = string.Empty;
     
@@ -54,8 +55,9 @@ public class UI_MessagePopup : MonoBehaviour
 
     IEnumerator _ShowPopup()
     {
-        // Controller input stays locked from show until the hide releases it.
-        GD.isControllerLocked = true;
+        // Controller input stays locked from show until the hide, or the popup's end with its
+        // scene, releases it.
+        GD.isControllerLocked = isLocking = true;
 
         float height = GD.IsOnScene(SCENENAME.CS_Main) ? SystemValues.heightPopupInMain : SystemValues.heightPopupInGame;
         iTween.MoveTo(this.gameObject, iTween.Hash("position", new Vector3(this.transform.position.x, height, this.transform.position.z), "time", 1.00f));
@@ -79,7 +81,12 @@ public class UI_MessagePopup : MonoBehaviour
         iTween.MoveTo(this.gameObject, iTween.Hash("position", new Vector3(this.transform.position.x, -10.0f, this.transform.position.z), "time", 1.00f));
         yield return new WaitForSeconds(0.5f);
         // The controller unlocks 0.5 s into the 1 s slide, before the object is destroyed.
-        GD.isControllerLocked = false;
+        GD.isControllerLocked = isLocking = false;
         Destroy(this.gameObject);
+    }
+
+    void OnDestroy()
+    {
+        if (isLocking) GD.isControllerLocked = false;
     }
 }

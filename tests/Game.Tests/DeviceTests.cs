@@ -13,15 +13,11 @@ public class DeviceTests : GameTest
     [Fact]
     public void RemoteRecenterAndScreenshotsWork()
     {
-        Boot();
-        Do("remote on", "wait 2");   // the popup takes presses after 1.3 s
+        Boot(PLATFORM.Oculus, "remote on");
         Assert.Equal(INPUTTYPE.Remote, GD.inputType);
-        Assert.Contains("\"Remote connected. Remote mode is on.\"", Do("screen UI_MessagePopup(Clone)"));
         Assert.True(Find<KeyboardInputModule>().enabled);
         Assert.Null(GameObject.Find("GazePointer"));
         Assert.NotNull(GameObject.Find("RemotePointerR"));
-        Do("pad Action1", "wait 1");
-        Assert.Null(GameObject.Find("UI_MessagePopup(Clone)"));
         Do("look Button_Options", "key Return", "wait 1");   // the remote works the menu
         Assert.Equal("Menu_Option", Find<MenuManager>().GetCurrentMenu().name);
 

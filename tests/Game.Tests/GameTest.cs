@@ -15,14 +15,18 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
-    /// <summary>A new process of the game: the stand-in and the game's singletons start empty.</summary>
-    protected void Boot(PLATFORM platform = PLATFORM.Oculus)
+    /// <summary>
+    /// A new process of the game: the stand-in and the game's singletons start empty; the `first`
+    /// commands run before the first frame.
+    /// </summary>
+    protected void Boot(PLATFORM platform = PLATFORM.Oculus, params string[] first)
     {
         StandIn.Reset();
         StandIn.ResetPlatformServers();
         foreach (Type t in new[] { typeof(GameData), typeof(SaveDataManager), typeof(Quadavik.Controller.CustomController) })
             typeof(Singleton<>).MakeGenericType(t).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Program.Setup(platform, Data, 7);
+        Do(first);
         StandIn.Run(3f);
         Assert.Equal("CS_Main", SceneManager.GetActiveScene().name);
     }
