@@ -445,9 +445,9 @@ public class CraneController : MonoBehaviour
 			}
 
 			// Blocks only movement further past a limit; input in the opposite direction still
-			// turns the arm back. Note that positive input is blocked below the minimum, so
-			// positive x turns the arm toward negative angles.
-			if ((rot.x < minArmRotation && craneVector.x > 0) || (rot.x > maxArmRotation && craneVector.x < 0))
+			// turns the arm back. The turn follows input times invertDirection, and a positive
+			// turn moves the arm toward negative angles, so it is blocked below the minimum.
+			if ((rot.x < minArmRotation && craneVector.x * invertDirection > 0) || (rot.x > maxArmRotation && craneVector.x * invertDirection < 0))
 			{
 				return false;
 			}

@@ -153,7 +153,7 @@ public class CraneController_Mobile : MonoBehaviour
 				if (rigid != null)
 				{
 					rigid.AddForce(gravityForce, forceMode);
-					Debug.DrawLine(GC.selectedContainer.transform.position, gravityForce, Color.red);
+					Debug.DrawLine(GC.selectedContainer.transform.position, GC.selectedContainer.transform.position + gravityForce, Color.red);
 				}
 			}
 			else

@@ -552,7 +552,7 @@ public class GameController : GameSystem
 		{
 			case GameSystem.ItemType.LIFESAVER:
 				gameMenu.SetColorType((ColorType)UnityEngine.Random.Range(0, (int)ColorType.Count));
-				gameMenu.lightContainer.range = Mathf.Sin(Time.deltaTime * 2) * 10000.0f;
+				gameMenu.lightContainer.range = Mathf.Sin(Time.time * 2) * 10000.0f;
 				break;
 		}
 	}
@@ -1832,16 +1832,16 @@ public class GameController : GameSystem
 			time -= Time.deltaTime;
 
 			clip.Reset();
-			OVRHaptics.LeftChannel.Mix(clip);
-			OVRHaptics.RightChannel.Mix(clip);
-			// Eight samples of the vibration strength are written to the clip each loop.
+			// Eight samples are written to the clip each loop, silent at 0 and 4, then mixed.
 			for (int i = 0; i < 8; i++)
 			{
-				if(i == 0 && i == 4)
+				if(i == 0 || i == 4)
 					clip.WriteSample(0);
 				else
 					clip.WriteSample(vibePower);
 			}
+			OVRHaptics.LeftChannel.Mix(clip);
+			OVRHaptics.RightChannel.Mix(clip);
 
 			yield return new WaitForSeconds(0.00001f);
 		}
@@ -1857,7 +1857,7 @@ public class GameController : GameSystem
 
 			for (int i = 0; i < 8; i++)
 			{
-				if(!(i == 0 && i == 4))
+				if(!(i == 0 || i == 4))
 					CC.VibrateHTCVive(true, true, 1, 0);
 			}
 			yield return new WaitForSeconds(0.00001f);

@@ -415,7 +415,7 @@ public class MenuManager : MonoBehaviour
                     UI_ModeButton buttons = null;
                     if (Input.GetKeyDown(KeyCode.Q))
                     {
-                        if (selectedButton.GetComponent<UI_ModeButton>() != null)
+                        if (selectedButton != null && selectedButton.GetComponent<UI_ModeButton>() != null)
                         {
                             buttons = selectedButton.GetComponent<UI_ModeButton>();
                             if(buttons.SetCoin(true))
@@ -424,7 +424,7 @@ public class MenuManager : MonoBehaviour
                     }
                     else if (Input.GetKeyDown(KeyCode.W))
                     {
-                        if (selectedButton.GetComponent<UI_ModeButton>() != null)
+                        if (selectedButton != null && selectedButton.GetComponent<UI_ModeButton>() != null)
                         {
                             buttons = selectedButton.GetComponent<UI_ModeButton>();
                             if(buttons.SetCoin(false))

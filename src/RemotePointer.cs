@@ -54,9 +54,10 @@ public class RemotePointer : VRTK_SimplePointer
     protected override void OnEnable()
     {
         base.OnEnable();
-        // Each enable starts another Updates loop. Unity stops an object's coroutines when it is
-        // disabled, so only one loop runs at a time.
-        StartCoroutine(Updates());
+        // Each enable starts the Updates loop again; a loop still running from before (the
+        // component was disabled, not its object) is stopped first, so only one runs at a time.
+        StopCoroutine("Updates");
+        StartCoroutine("Updates");
     }
 
     /// <summary>
@@ -200,6 +201,13 @@ public class RemotePointer : VRTK_SimplePointer
             {
                 if (GC)
                     GC.HoverContainer(tempGO);
+
+                // A leaderboard overlay is hidden when the beam leaves its button for another one.
+                if (isShowLeaderOverlay)
+                {
+                    GD.leaderboard.board.ShowUpDownOverlay(-1);
+                    isShowLeaderOverlay = false;
+                }
             }
                 
 
@@ -249,6 +257,7 @@ public class RemotePointer : VRTK_SimplePointer
                 if (!this.beforeSelected.Equals(tempGO))
                 {
                     this.beforeSelected = tempGO;
+                    buttonType = TYPE.NONE;
                 }
                 else
                 {

@@ -66,8 +66,8 @@ public class UI_CoinUnlockPopup : MonoBehaviour
 		yield return new WaitForSeconds( 1f );
 
 		// Fractions of the bar. For example, a score of 45 against a maximum of 100 fills it to
-		// 0.45.
-		float targetFillAmount = Score / SystemValues.MAX_SCORE_ON_POPUP;
+		// 0.45; a score above the maximum fills it completely.
+		float targetFillAmount = Mathf.Min( Score / SystemValues.MAX_SCORE_ON_POPUP, 1f );
 		float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / (float)SystemValues.MAX_SCORE_ON_POPUP;
 		float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / (float)SystemValues.MAX_SCORE_ON_POPUP;
 		float Unlock3FillAmount = (float)SystemValues.UNLOCKSCORE_COIN3 / (float)SystemValues.MAX_SCORE_ON_POPUP;
@@ -118,6 +118,8 @@ public class UI_CoinUnlockPopup : MonoBehaviour
 
 			yield return new WaitForSeconds( 0.033f );
 		}
+
+		isWaitingForInput = true;
 	}
 
 	private IEnumerator HidePopup()

@@ -27,7 +27,7 @@ public class UI_MessagePopup : MonoBehaviour
         UIText_Content.text = _parms[1].ToString();
         isSkippable = (bool)_parms[2];
         SoundToPlay = (string)_parms[3];
-        StartCoroutine(_ShowPopup());
+        StartCoroutine("_ShowPopup");
     }
 
     void Awake() {
@@ -46,7 +46,7 @@ public class UI_MessagePopup : MonoBehaviour
         // This guard means repeated presses start only one hide.
         if (!isHiding)
         {
-            StopCoroutine(_ShowPopup());
+            StopCoroutine("_ShowPopup");
             StartCoroutine(_HidePopup());
             isWaitingForInput = false;
             isHiding = true;

@@ -118,9 +118,9 @@ public class UI_ModeUnlockPopup : MonoBehaviour
         
         yield return new WaitForSeconds(1.00f);
 
-        // Example: a score equal to MAX_SCORE_ON_POPUP fills the bar completely. The bar grows by
-        // 0.01 every 0.033 s, so a full bar takes about 3.3 s.
-        float targetFillAmount = Score / SystemValues.MAX_SCORE_ON_POPUP;
+        // Example: a score equal to MAX_SCORE_ON_POPUP, or above it, fills the bar completely. The
+        // bar grows by 0.01 every 0.033 s, so a full bar takes about 3.3 s.
+        float targetFillAmount = Mathf.Min(Score / SystemValues.MAX_SCORE_ON_POPUP, 1f);
 
         float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / (float)SystemValues.MAX_SCORE_ON_POPUP;
         float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / (float)SystemValues.MAX_SCORE_ON_POPUP;
@@ -164,6 +164,7 @@ public class UI_ModeUnlockPopup : MonoBehaviour
 
         }
 
+        isWaitingForInput = true;
     }
 
     IEnumerator HidePopup()

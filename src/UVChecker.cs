@@ -14,7 +14,9 @@ public class UVChecker : MonoBehaviour
 
         for (int i = 0; i < meshFilters.Length; i++)
         {
-            // sharedMesh is read so the mesh asset is not copied, as .mesh would do.
+            // sharedMesh is read so the mesh asset is not copied, as .mesh would do; a filter
+            // with no mesh has no UVs to check.
+            if (meshFilters[i].sharedMesh == null) continue;
             Vector2[] currUVs = meshFilters[i].sharedMesh.uv;
 
             for (int j = 0; j < currUVs.Length; j++)

@@ -45,8 +45,8 @@ public class ZoneController : MonoBehaviour {
         {
             containers[i].Init(isTrue, i);
             
-            // The delegate is only ever added to, so calling this with true again adds each
-            // handler a second time.
+            // Removed before it is added again, so each box's handler is in the delegate once.
+            TouchedBox -= containers[i].SetTouchState;
             if (isTrue)
                 TouchedBox += containers[i].SetTouchState;
         }
@@ -88,8 +88,7 @@ public class ZoneController : MonoBehaviour {
 
     /// <summary>
     /// Moves special containers above floor 3, Good items down to floor 7 or below, and Bad items
-    /// above floor 3. Each match swaps with every matching candidate in turn, so later swaps can
-    /// undo earlier ones.
+    /// above floor 3. Each match swaps with the first matching candidate only.
     /// </summary>
     public void DistributeContainers()
     {
@@ -100,7 +99,10 @@ public class ZoneController : MonoBehaviour {
                 for(int k = 0; k < containers.Count; k++)
                 {
                     if(containers[k].containerType == Quadavik.Game.ContainerType.Normal && containers[k].m_fCurrentFloor > 3)
+                    {
                         SwapContainerProperty(containers[i], containers[k]);
+                        break;
+                    }
                 }
             }
             else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Good && containers[i].m_fCurrentFloor > 7)
@@ -108,7 +110,10 @@ public class ZoneController : MonoBehaviour {
                 for (int k = 0; k < containers.Count; k++)
                 {
                     if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor <= 7)
+                    {
                         SwapContainerProperty(containers[i], containers[k]);
+                        break;
+                    }
                 }
             }
             else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Bad && containers[i].m_fCurrentFloor <= 3)
@@ -116,7 +121,10 @@ public class ZoneController : MonoBehaviour {
                 for (int k = 0; k < containers.Count; k++)
                 {
                     if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor > 3)
+                    {
                         SwapContainerProperty(containers[i], containers[k]);
+                        break;
+                    }
                 }
             }
         }

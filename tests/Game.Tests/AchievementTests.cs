@@ -98,6 +98,10 @@ public class AchievementTests : GameTest
         Assert.Equal(5000 + 10000 + 5000, GD.achievement.AddAchievementScore());
         var unlocked = Enum.GetValues(typeof(KEY_ACHIEVEMENT)).Cast<KEY_ACHIEVEMENT>().Where(k => k < KEY_ACHIEVEMENT.TOTAL && Save.GetUnlockAchieve(k));
         Assert.Equal(new[] { KEY_ACHIEVEMENT.CargoOperator, KEY_ACHIEVEMENT.purist, KEY_ACHIEVEMENT.Thatwasclose }, unlocked);
+
+        GD.achievement.RecordProgress(UserData.PROGRESS.GameOver, 1);   // recorded after the commit: added to the saved 29
+        GD.achievement.AddAchievementScore();
+        Assert.Equal(30, Save.GetDataToValue<int>(UserData.PROGRESS.GameOver));
     }
 
     /// <summary>cRANGOD: best scores of all modes plus the other trophies' rewards reach 420000.</summary>

@@ -96,6 +96,8 @@ public class RoundTests : PlayTest
         Assert.Equal(30000 + risk, GD.bestScore);   // recorded before the clear bonus is added
 
         CloseAchievementPopups();
+        Do("look none", "wait 4", "ovr One", "wait 1.5");   // the filled coin popup goes at a press
+        Assert.Null(GameObject.Find("GameController/Menu_Result/UI_CoinUnlockPopup"));
         Press("Menu_Result/Button_Retry", 3);
         Assert.Equal(State.GAMEPLAY, GC.STATE);
         Assert.Equal(30, GC.zone.CBC.transform.childCount);   // a whole new stack

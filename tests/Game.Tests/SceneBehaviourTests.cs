@@ -88,6 +88,29 @@ public class SceneBehaviourTests : GameTest
     }
 
     [Fact]
+    public void AModeUnlockPopupFillsToTheScoreAndAPressThenClosesIt()
+    {
+        Boot();
+        UI_ModeUnlockPopup popup = new GameObject("ModeUnlock").AddComponent<UI_ModeUnlockPopup>();
+        Image bar = Make.Img("Bar", popup.transform);
+        bar.fillAmount = 0;
+        foreach (string text in new[] { "UIText_ContainerMode", "Mask2_ContainerMode" })
+            Make.Set(popup, text, Make.Txt(text, popup.transform));
+        foreach (string mask in new[] { "Mask1", "Mask2", "Mask2_Container", "Mask2_ColorContainers", "Mask1_ContainerMode" })
+            Make.Set(popup, mask, Make.Go(mask, popup.transform));
+        Make.Set(popup, "LockImages", new[] { Make.Go("Lock1"), Make.Go("Lock2"), Make.Go("Lock3") });
+        Make.Set(popup, "fireworksParticle", Make.Particles("Fireworks", popup.transform));
+        Make.Set(popup, "UI_ScoreIndicator", bar);
+        Do("frames 1");
+
+        popup.SetModeUnlockPopup(20000, "Explosive");
+        Do("wait 4", "ovr One", "wait 0.1");
+        Assert.InRange(bar.fillAmount, 0.5f, 0.511f);   // may overshoot by a step
+        Do("wait 1.5");
+        Assert.True(popup == null);
+    }
+
+    [Fact]
     public void ResumeEverythingFreesPausedParticlesBodiesAndCaptions()
     {
         Boot();

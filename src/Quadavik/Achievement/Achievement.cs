@@ -248,7 +248,7 @@ namespace Quadavik.Achievement
                 }
             }
             // Cleared so a later call, such as the nested one from cRANGOD, does not save the same
-            // amounts twice.
+            // amounts twice; a value recorded after this starts again from the saved one.
             recordProgress.Clear();
 
             int r = 0;
@@ -501,14 +501,15 @@ namespace Quadavik.Achievement
         {
             if (!recordProgress.ContainsKey(key))
             {
-                recordProgress.Add(key, 0);
+                recordProgress.Add(key, save.GetDataToValue<int>(key));
             }
 
             if (isUpdate)
             {
+                // A minimum of 0 is the saved default: no time recorded yet.
                 if (key == UserData.PROGRESS.MinTime)
                 {
-                    if (recordProgress[key] > value)
+                    if (recordProgress[key] > value || recordProgress[key] == 0)
                     {
                         recordProgress[key] = value;
                     }

@@ -164,7 +164,7 @@ namespace Quadavik.LeaderboardSystem
             {
                 if (showAfterDownload)
                 {
-                    board.Show(GetLeaderData(GD.GetModeIndexForLeaderboard(false), isShowRegion), isShowRegion, isTotal);
+                    board.Show(GetLeaderData(GD.GetModeIndexForLeaderboard(isTotal), isShowRegion), isShowRegion, isTotal);
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace Quadavik.LeaderboardSystem
             if(!isOpen)
             {
                 isOpen = true;
-                 StartCoroutine(_Open(isTotal));
+                 StartCoroutine("_Open", isTotal);
             }
         }
 
@@ -242,9 +242,8 @@ namespace Quadavik.LeaderboardSystem
         {
             board.Close();
             isOpen = false;
-            // This stops a fresh enumerator, not the one started in Open, so a running _Open keeps
-            // going.
-            StopCoroutine(_Open());
+            // Stops a pending _Open, so the board does not reappear once an update ends.
+            StopCoroutine("_Open");
         }
 
         public void Refresh(bool _isTotal)
@@ -329,7 +328,7 @@ namespace Quadavik.LeaderboardSystem
 
                     if (GD.inputType == INPUTTYPE.Touch)
                     {
-                        if (OVRInput.Get(OVRInput.Button.One) || Input.GetKeyDown(KeyCode.T))
+                        if (OVRInput.GetDown(OVRInput.Button.One) || Input.GetKeyDown(KeyCode.T))
                         {
                             if (board.scrollDirection == 0)
                             {
