@@ -6,9 +6,7 @@ using UnityEngine;
 public class ContainerBox_BG : MonoBehaviour {
 	private void Start() {
 		float value = Random.value;
-		MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
-		MeshRenderer[] array = componentsInChildren;
-		foreach (MeshRenderer meshRenderer in array) {
+		foreach (MeshRenderer meshRenderer in GetComponentsInChildren<MeshRenderer>()) {
 			if (value < 0.33f) {
 				meshRenderer.material.SetColor("_Color", new Color(0.5803922f, 0.23529412f, 0.23529412f));
 			}

@@ -407,7 +407,7 @@ public class GameController : GameSystem
 		// Boxes are assumed to be stored in child order, floor by floor. Indices from
 		// containerHideAboveFloor × MAX_CONTAINER_LINE onward are upper floors that start hidden,
 		// and they are left out of remainingCount until RefreshContainerHidden opens them.
-		int count = (int)containerHideAboveFloor * SystemValues.MAX_CONTAINER_LINE;
+		int firstHiddenIndex = (int)containerHideAboveFloor * SystemValues.MAX_CONTAINER_LINE;
 		for (int i = 0; i < parentCB.transform.childCount; i++)
 		{		
 			ContainerBox cb = parentCB.transform.GetChild(i).GetComponent<ContainerBox>();
@@ -417,7 +417,7 @@ public class GameController : GameSystem
 
 			if (GD.isHandMode && !GD.isTutorial)
 			{
-				if (i >= count)
+				if (i >= firstHiddenIndex)
 				{ cb.SendMessage("HideColorType", true, SendMessageOptions.DontRequireReceiver); }
 				else
 				{ remainingCount[(int)cb.colorType]++; }
@@ -990,53 +990,53 @@ public class GameController : GameSystem
 		}
 	}
 
-    private void Explode(GameObject _cb)
+    private void Explode(GameObject _target)
     {
-        Explode(_cb, _cb.transform.position);
+        Explode(_target, _target.transform.position);
     }
 
-    private void Explode(GameObject _cb, Vector3 _pos)
+    private void Explode(GameObject _target, Vector3 _pos)
     {
         // The render scale is lowered while debris is simulated. ResetOptimization brings it back
         // to 1 after 3s, and a second explosion schedules another reset.
         VRSettings.renderViewportScale = 0.75f;
-        _cb.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
+        _target.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
         
         Vector3 explosionPos = _pos;
 
-        float boom = 700;
+        float radius = 700;
 
         GD.factory.PlayGameEffect(0, explosionPos, Quaternion.identity);
         CC.GetComponent<Rigidbody>().isKinematic = false;
 
         var center = explosionPos;
 
-        Collider[] colliders = Physics.OverlapSphere(center, boom);
+        Collider[] colliders = Physics.OverlapSphere(center, radius);
         foreach (Collider nearbyObject in colliders)
         {
-            splineMove so = nearbyObject.gameObject.GetComponent<splineMove>();
+            splineMove spline = nearbyObject.gameObject.GetComponent<splineMove>();
             // Fixed ground, water and Ignore Raycast colliders are skipped so the scene base never
             // receives a force.
             if (nearbyObject.gameObject.layer == LayerMask.NameToLayer("GroundFixed") || 
                 nearbyObject.gameObject.layer == LayerMask.NameToLayer("Water") ||
                 nearbyObject.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast")) 
                 continue;
-            if (so != null)
+            if (spline != null)
             {
-                so.Stop();
+                spline.Stop();
                 nearbyObject.gameObject.SendMessage("DisableGOs", SendMessageOptions.DontRequireReceiver);
             }
 
             float distance = Vector3.Distance(explosionPos, nearbyObject.gameObject.transform.position);
             // Force falls off in a straight line from 300000 at the centre to 0 at the 700-unit
             // radius. Halfway out, at 350, it is 150000.
-            float explosionForce = 300000.0f * (boom - distance) / (boom);
+            float explosionForce = 300000.0f * (radius - distance) / (radius);
             
             Rigidbody rb = nearbyObject.GetComponent<Rigidbody>();
             if (rb != null)
             {
                 rb.isKinematic = false;
-                rb.AddExplosionForce(explosionForce, center, boom, 3.0f);
+                rb.AddExplosionForce(explosionForce, center, radius, 3.0f);
             }
 
             nearbyObject.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
@@ -1378,12 +1378,12 @@ public class GameController : GameSystem
 		// remaining keeps the same colour rather than looping.
 		if (_forceDiffColor && beforeColor == nextColor)
 		{
-			int Cnt = 0;
+			int colorsLeft = 0;
 			for (ColorType color = ColorType.Red; color < ColorType.Count; color++)
 			{
-				if (remainingCount[(int)color] > 0) Cnt++;
+				if (remainingCount[(int)color] > 0) colorsLeft++;
 			}
-            if (Cnt != 1)
+            if (colorsLeft != 1)
 			{
 				SetNextContainer(true);
 				return;
@@ -1489,10 +1489,10 @@ public class GameController : GameSystem
 				// Floors are 1-based, so floor 1 reads scoreMultiByFloor[0]. Multipliers start at
 				// 1, 0.9, ... down to 0 and shift as turns pass; with a bonus cap of, say, 1000, a
 				// drop from floor 3 adds 800 on top of SCORE_PER_CONTAINER.
-				int curScore = Mathf.RoundToInt(scoreMultiByFloor[cb.m_fCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);
-				int thisTurnScore = SystemValues.SCORE_PER_CONTAINER + curScore;
+				int riskBonus = Mathf.RoundToInt(scoreMultiByFloor[cb.m_fCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);
+				int thisTurnScore = SystemValues.SCORE_PER_CONTAINER + riskBonus;
 				Score_Container += SystemValues.SCORE_PER_CONTAINER;
-				Score_RiskBonus += curScore;
+				Score_RiskBonus += riskBonus;
 				score = thisTurnScore;
 				Score += thisTurnScore;
 				ShowScorePopup(cb.transform.position, thisTurnScore);
@@ -1599,9 +1599,9 @@ public class GameController : GameSystem
 		ChangeState(STATEbeforePause);
 	}
 
-	public void SetCameraHolder(PlayerTurn im)
+	public void SetCameraHolder(PlayerTurn player)
 	{
-		bool isP1 = im == PlayerTurn.P1;
+		bool isP1 = player == PlayerTurn.P1;
 		float distance = 100;
 		Transform craneGuideTrn = this.zone.GCTransform;
 		Transform camHolderTrn = MM.CameraHolder.transform;
@@ -1646,8 +1646,8 @@ public class GameController : GameSystem
             isNewRecord = true;
         }
 		
-		int curCnt = GD.dropCount;
-        if (ContainerCount > curCnt)
+		int bestDropCount = GD.dropCount;
+        if (ContainerCount > bestDropCount)
         { GD.dropCount = ContainerCount; }
 		
         return isNewRecord;
@@ -1783,11 +1783,11 @@ public class GameController : GameSystem
 				break;
 		}
 		
-		GameObject ItemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity) as GameObject;
+		GameObject itemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity) as GameObject;
 		yield return new WaitForSeconds(1);
-		ItemBox.SendMessage("OpenItemBox");
+		itemBox.SendMessage("OpenItemBox");
 		
-		GD.factory.PlayGameEffect(9, ItemBox.transform.position, Quaternion.identity,
+		GD.factory.PlayGameEffect(9, itemBox.transform.position, Quaternion.identity,
 		                               iTween.Hash("position", gameMenu.ItemSlot(this.currentPlayer).transform.position, "time", 1.0f));
 		GetItem(_type);
 		yield return null;
@@ -1795,9 +1795,9 @@ public class GameController : GameSystem
 
     private IEnumerator GetCoinSequence(Vector3 _hitPos)
     {
-        GameObject Coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity) as GameObject;
+        GameObject coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity) as GameObject;
         yield return new WaitForSeconds(1);
-        GD.factory.PlayGameEffect(9, Coin.transform.position, Quaternion.identity,
+        GD.factory.PlayGameEffect(9, coin.transform.position, Quaternion.identity,
                                        iTween.Hash("position", new Vector3(-25.45f, 134.24f, -275f), "time", 1.0f));
         yield return null;
     }

@@ -25,8 +25,7 @@ using UnityEngine;
                 // Fade-in stops once alpha reaches 0.999, but a final step can overshoot above 1.
                 if (color.a < 0.999f)
                 {
-                    Color tempColor = new Color(color.r, color.g, color.b, color.a + (fadePerSecond * Time.deltaTime));
-                    color = tempColor;
+                    color = new Color(color.r, color.g, color.b, color.a + (fadePerSecond * Time.deltaTime));
                 }
 
                 SetMaterialColors(color);
@@ -38,8 +37,7 @@ using UnityEngine;
                 {
                     // Alpha can step below zero for one frame here; the else branch clamps it back
                     // to exactly 0 next frame.
-                    Color tempColor = new Color(color.r, color.g, color.b, color.a - (fadePerSecond * Time.deltaTime));
-                    color = tempColor;
+                    color = new Color(color.r, color.g, color.b, color.a - (fadePerSecond * Time.deltaTime));
                 }
                 else
                 {

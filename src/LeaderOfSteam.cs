@@ -22,7 +22,7 @@ public class LeaderOfSteam : LeaderSystem
     /// </summary>
     protected override void Login()
     {
-        bool s = false;
+        bool isInitialized = false;
         if (SteamAPI.Init())
         {      
             call_Upload = new CallResult<LeaderboardScoreUploaded_t>();
@@ -32,13 +32,13 @@ public class LeaderOfSteam : LeaderSystem
             userID = SteamUser.GetSteamID();
             StartCoroutine(Updates());
 
-            s = true;
+            isInitialized = true;
         }
 
         Quadavik.Achievement.Steam_.AchieveOfSteam ach = gameObject.AddComponent<Quadavik.Achievement.Steam_.AchieveOfSteam>();
-        ach.isNetworking = s;
+        ach.isNetworking = isInitialized;
 
-        OnAwake(s);
+        OnAwake(isInitialized);
 
     }
 
@@ -59,10 +59,10 @@ public class LeaderOfSteam : LeaderSystem
             SteamLeaderboard_t handle = callback.m_hSteamLeaderboard;
             SteamAPICall_t call = SteamUserStats.UploadLeaderboardScore(handle, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest,
                 data.score, data.CustomData_int(), data.customCount);
-            call_Upload.Set(call, (callback2, bIOFailure2) =>
+            call_Upload.Set(call, (uploadResult, uploadIOFailure) =>
             {
                 isRecording = false;
-                if (callback2.m_bSuccess == 0 || bIOFailure2)
+                if (uploadResult.m_bSuccess == 0 || uploadIOFailure)
                 {
                     Debug.Log("[Steam] Failed register to Leaderboard : Is not Best Score.");
                     return;
@@ -89,9 +89,9 @@ public class LeaderOfSteam : LeaderSystem
             // Ranks 1 to maxShowCount; for friends Steam returns all friends and ignores the
             // range.
             SteamAPICall_t call = SteamUserStats.DownloadLeaderboardEntries(handle, dataRequest, 1, maxShowCount);
-            call_Download.Set(call, (callback2, bIOFailure2) =>
+            call_Download.Set(call, (downloadResult, downloadIOFailure) =>
             {
-                if (!bIOFailure2)
+                if (!downloadIOFailure)
                 {
 
                     // Results go to the list for the current mode even when the download was for
@@ -101,13 +101,13 @@ public class LeaderOfSteam : LeaderSystem
                     datas.Clear();
 
                     LeaderboardEntry_t entry;
-                    for (int i = 0; i < callback2.m_cEntryCount; i++)
+                    for (int i = 0; i < downloadResult.m_cEntryCount; i++)
                     {
                         LeaderData newData = new LeaderData();
                         int[] extra = newData.CustomData_int();
                         // The extra buffer must be as long as the upload's, or the stored
                         // container and color values are cut off.
-                        SteamUserStats.GetDownloadedLeaderboardEntry(callback2.m_hSteamLeaderboardEntries, i, out entry, extra, extra.Length);
+                        SteamUserStats.GetDownloadedLeaderboardEntry(downloadResult.m_hSteamLeaderboardEntries, i, out entry, extra, extra.Length);
 
                         bool isMine = (userID == entry.m_steamIDUser);
 

@@ -22,7 +22,7 @@ public class Menu_Game_Result_Multi : MenuController
     private void ShowResultScreen(int result)
     {
         print("ShowResultScreen called");
-        GameSystem.GameResult GR = (GameSystem.GameResult)result;
+        GameSystem.GameResult gameResult = (GameSystem.GameResult)result;
         if (GD.gameMode == GAMEMODE.SURVIVAL)
         {
             light1.enabled = true;
@@ -32,7 +32,7 @@ public class Menu_Game_Result_Multi : MenuController
         UIText_ResultP2.text = string.Empty;
         Button(0).gameObject.SetActive(false);
         Button(1).gameObject.SetActive(false);
-        StartCoroutine(ShowResultScreenSequence(GR));
+        StartCoroutine(ShowResultScreenSequence(gameResult));
     }
 
     IEnumerator ShowResultScreenSequence(GameSystem.GameResult _result)

@@ -173,7 +173,7 @@ public class UI_ContainerButton : MonoBehaviour
 	{
 		COLORMODE mode = GD.colorMode;
 		bool isTutorial = false;
-		int Count = 0;
+		int groupIndex = 0;
 
 		// 배열 : 0 3색, 1 5색, 2 튜토리얼
 		if ( objColors == null )
@@ -186,12 +186,12 @@ public class UI_ContainerButton : MonoBehaviour
 			renColors = new List<Renderer[]>();
 			for ( int i = 0 ; i < objColors.Length ; i++ )
 			{
-				Renderer[] ren = new Renderer[objColors[i].transform.childCount];
-				for ( int j = 0 ; j < ren.Length ; j++ )
+				Renderer[] renderers = new Renderer[objColors[i].transform.childCount];
+				for ( int j = 0 ; j < renderers.Length ; j++ )
 				{
-					ren[j] = objColors[i].transform.GetChild( j ).GetComponent<Renderer>();
+					renderers[j] = objColors[i].transform.GetChild( j ).GetComponent<Renderer>();
 				}
-				renColors.Add( ren );
+				renColors.Add( renderers );
 			}
 		}
 
@@ -208,15 +208,15 @@ public class UI_ContainerButton : MonoBehaviour
 
 			// 상자 색상, 상자 자물쇠 색상 업데이트
 			if ( isTutorial )
-				Count = (int)i;
+				groupIndex = (int)i;
 		}
 
 		isTutorial = mode.Equals(COLORMODE.TUTORIAL);
 		// The tutorial gives every renderer ColorType 0. Otherwise renderer i gets ColorType i.
 		// The lock state picks the container material, so call SetButtonLock before this.
-		for ( int i = 0 ; i < renColors[Count].Length ; i++ )
+		for ( int i = 0 ; i < renColors[groupIndex].Length ; i++ )
 		{
-			renColors[Count][i].material = GD.GetMaterialToBGContainer( (ColorType)( isTutorial ? 0 : i) , m_bIsLocked );
+			renColors[groupIndex][i].material = GD.GetMaterialToBGContainer( (ColorType)( isTutorial ? 0 : i) , m_bIsLocked );
 		}
 	}
 

@@ -57,9 +57,9 @@ public class UI_ContainerTower_Mini : MessageBehaviour
                               ContainerBox_Mini cb = ContainerBoxes[i];
 
                               // Maps the flat index to a grid cell. With a line length of 4, i = 6
-                              // gives dimX 1 and dimZ 2. Integer division already floors, before
+                              // gives floor 1 and line 2. Integer division already floors, before
                               // FloorToInt runs.
-                              int dimX = Mathf.FloorToInt(i / SystemValues.MAX_CONTAINER_LINE);            int dimZ = Mathf.FloorToInt(i % SystemValues.MAX_CONTAINER_LINE);            cb.colorType = mini.Color(dimX, dimZ);            cb.containerType = mini.Box(dimX, dimZ);        }
+                              int floor = Mathf.FloorToInt(i / SystemValues.MAX_CONTAINER_LINE);            int line = Mathf.FloorToInt(i % SystemValues.MAX_CONTAINER_LINE);            cb.colorType = mini.Color(floor, line);            cb.containerType = mini.Box(floor, line);        }
         // Records the modes that were drawn, so UpdateUI can skip repeat calls.
         beforeCon = GD.containerMode;
         beforeColor = GD.colorMode;

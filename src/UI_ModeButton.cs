@@ -36,8 +36,8 @@ public class UI_ModeButton : UI_ContainerButton
     /// </summary>
     void SetStageText()
     {
-        string cbLeveLtext = string.Empty;
-        string cLevelText = string.Empty;
+        string containerLevelText = string.Empty;
+        string colorLevelText = string.Empty;
 
         switch (type.gameMode) {
 			case GAMEMODE.ARCADE: 
@@ -45,15 +45,15 @@ public class UI_ModeButton : UI_ContainerButton
 				{
 					case COLORMODE.TUTORIAL:
 					menuColor = ColorType.Red;
-					    cLevelText = "1";
+					    colorLevelText = "1";
 					break;
 					case COLORMODE.COLOR3:
 					menuColor = ColorType.Red;
-						cLevelText = "1";
+						colorLevelText = "1";
 					break;
 					case COLORMODE.COLOR5:
 					menuColor = ColorType.Blue;
-						cLevelText = "2";
+						colorLevelText = "2";
 					break;
 				}
 			break;
@@ -63,28 +63,28 @@ public class UI_ModeButton : UI_ContainerButton
 				{
 					case COLORMODE.TUTORIAL:
 					menuColor = ColorType.Green;
-						cLevelText = "2";
+						colorLevelText = "2";
 					break;
 					case COLORMODE.COLOR3:
 					menuColor = ColorType.Green;
-						cLevelText = "3";
+						colorLevelText = "3";
 					break;
 					case COLORMODE.COLOR5:
 					menuColor = ColorType.Yellow;
-						cLevelText = "4";
+						colorLevelText = "4";
 					break;
 				}
 			break;
         }
         if (type.containerMode != CONTAINERMODE.TUTORIAL)
         {
-            cbLeveLtext = ((int)type.containerMode + 1).ToString();
+            containerLevelText = ((int)type.containerMode + 1).ToString();
         }
         else
         {
-            cbLeveLtext = "T";
+            containerLevelText = "T";
         }
-        tex_Level.text = string.Format("{0}-{1}", cbLeveLtext, cLevelText);
+        tex_Level.text = string.Format("{0}-{1}", containerLevelText, colorLevelText);
     }
     /// <summary>
     /// A button listed in newUnlockMode starts locked, so UnlockEffect can open it visibly. Any
@@ -101,15 +101,15 @@ public class UI_ModeButton : UI_ContainerButton
             mode = (int)type.containerMode; 
         }
 
-        bool _isNew = false;
+        bool isNew = false;
         for (int i = 0; i < newUnlockMode.Count; i++) {
             print("SetMenuContainer : " + newUnlockMode[i] + " : " + (newUnlockMode[i].Equals(buttonNum)));
             if (newUnlockMode[i].Equals(buttonNum))
             {
-                _isNew = true;break;
+                isNew = true;break;
             }
         }
-		SetButtonLock(_isNew ? true : !SaveDataManager.GetInstance.GetUnlockMode(type,GD.isHandMode), false);
+		SetButtonLock(isNew ? true : !SaveDataManager.GetInstance.GetUnlockMode(type,GD.isHandMode), false);
     }
 
 	/// <summary>
@@ -137,9 +137,9 @@ public class UI_ModeButton : UI_ContainerButton
     {
         if (m_bIsLocked) return false;
 
-        SaveDataManager SD = SaveDataManager.GetInstance;
+        SaveDataManager saveData = SaveDataManager.GetInstance;
         // DropCount is stored as coins * 10, so a stored 25 reads as 2 coins.
-        int currentCoin = (int)(SD.GetDataToValue<int>(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode) / 10.0f);
+        int currentCoin = (int)(saveData.GetDataToValue<int>(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode) / 10.0f);
         
 
         bool isChanged = false;
@@ -149,14 +149,14 @@ public class UI_ModeButton : UI_ContainerButton
         if (currentCoin < 3 && !isLeft)
         {
             currentCoin += 1;
-            SD.SetData(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode, currentCoin * 10);
+            saveData.SetData(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode, currentCoin * 10);
 
             isChanged = true;
         }
         else if (0 < currentCoin && isLeft)
         {
             currentCoin -= 1;
-            SD.SetData(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode, currentCoin * 10);
+            saveData.SetData(Quadavik.SaveSystem.UserData.DATATYPE.DropCount, type,GD.isHandMode, currentCoin * 10);
             isChanged = true;
         }
 

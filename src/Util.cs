@@ -18,9 +18,9 @@ public class Util : MonoBehaviour
     /// Scales by finalRange / initialRange, with both ranges starting at zero. For example, 5 of 10
     /// mapped to 100 gives 50.
     /// </summary>
-    public static float MapToRange(float num, float initialRange, float finalRange)
+    public static float MapToRange(float value, float initialRange, float finalRange)
     {
-        float mapped = num;
+        float mapped = value;
         mapped /= initialRange;
         mapped *= finalRange;
         return mapped;

@@ -60,22 +60,22 @@ namespace Quadavik.XmlData
         }
         void ChangeLanguage()
         {
-            string lngStr = activation[index].ToString();
+            string languageName = activation[index].ToString();
             regionText.Clear();
             markers.Clear();
 
             for (int i = 0; i < xmlNodes.Count; i++)
             {
-                XmlNode _xn = xmlNodes.Item(i).SelectSingleNode(lngStr);
+                XmlNode node = xmlNodes.Item(i).SelectSingleNode(languageName);
                 // Stops at the first row with no node for this language, so later rows are dropped
                 // and the error below is logged.
-                if (_xn == null)
+                if (node == null)
                     break;
                 // A row whose text is "@" marks the start of a section. It records the next row's
-                // index, so markers[k] + num points to entry num of section k.
-                if (_xn.InnerText.Equals("@"))
+                // index, so markers[k] + offset points to entry offset of section k.
+                if (node.InnerText.Equals("@"))
                     markers.Add(i + 1);
-                regionText.Add(_xn.InnerText);
+                regionText.Add(node.InnerText);
             }
 
             if(regionText.Count < xmlNodes.Count)
@@ -83,7 +83,7 @@ namespace Quadavik.XmlData
                 Debug.Log(regionText.Count + " : " + xmlNodes.Count);
                 // The +3 gives the sheet line number, assuming the sheet has some header rows
                 // before the first data row.
-                Debug.LogError("Check your language sheet. Maybe it's empty. [language : " + lngStr + " Line : " + (regionText.Count + 3) +"]");
+                Debug.LogError("Check your language sheet. Maybe it's empty. [language : " + languageName + " Line : " + (regionText.Count + 3) +"]");
             }
         }
 
@@ -113,16 +113,16 @@ namespace Quadavik.XmlData
         }
 
         //key value -> int
-        public string GetText(TextType type , int num)
+        public string GetText(TextType type , int offset)
         {
-            string reStr = "Empty";
-            int numPst = 0;
+            string text = "Empty";
+            int entryIndex = 0;
             try
             {
-                numPst = markers[(int)type] + num;
-                if (regionText.Count > numPst)
+                entryIndex = markers[(int)type] + offset;
+                if (regionText.Count > entryIndex)
                 {
-                    reStr = regionText[numPst];
+                    text = regionText[entryIndex];
                 }
                     
             }
@@ -130,7 +130,7 @@ namespace Quadavik.XmlData
             {
             }
 
-            return reStr;
+            return text;
         }
 
         public string ModeTranslation(CONTAINERMODE value)
