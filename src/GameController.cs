@@ -41,7 +41,7 @@ public class GameController : GameSystem
 	/// Holds counts of revealed containers per colour, indexed by ColorType. There are five slots,
 	/// matching the five colours.
 	/// </summary>
-	private int[] remainingCount = new int[5];
+	private int[] remainingCount = new int[(int)ColorType.Count];
 	private int[] remainingColorTypeCount;
     private int[] remainingContainerTypeCount;
 	private int[] remainingItemTypeCount;
@@ -152,7 +152,7 @@ public class GameController : GameSystem
 			if (value == GameSystem.ItemType.NONE)
 				gameMenu.ItemSlot(this.currentPlayer).SetItem(value, null);
 			else
-				gameMenu.ItemSlot(this.currentPlayer).SetItem(value, base.Sprite_Items[((int)value) - 1]);
+				gameMenu.ItemSlot(this.currentPlayer).SetItem(value, Sprite_Items[((int)value) - 1]);
 		}
 	}
 	
@@ -163,7 +163,7 @@ public class GameController : GameSystem
 		set
 		{
 			bool isInit = value == GameSystem.ItemType.NONE;
-			gameMenu.SetItemActive(isInit ? null : base.Sprite_Items[((int)value) - 1], new Color(1f, 1f, 1f, isInit ? 0f : 0.66f));
+			gameMenu.SetItemActive(isInit ? null : Sprite_Items[((int)value) - 1], new Color(1f, 1f, 1f, isInit ? 0f : 0.66f));
 			this._activeItem = value;
 		}
 	}
@@ -230,7 +230,7 @@ public class GameController : GameSystem
 	private CameraHolder camHolder;
 	private SteamVR_ControllerManager SVR_ControllerManager;
 
-    private int[] itemConPerFloor = new int[10];
+    private int[] itemConPerFloor = new int[SystemValues.MAX_CONTAINER_FLOOR];
     public bool isGameOver
     {
         get
@@ -358,7 +358,7 @@ public class GameController : GameSystem
 		
 		Transform craneGuideTrn = this.zone.GCTransform;
 		
-		Transform selfTrn = base.transform;
+		Transform selfTrn = transform;
 		selfTrn.position = craneGuideTrn.position;
 		selfTrn.rotation = craneGuideTrn.rotation;
 		
@@ -1106,7 +1106,7 @@ public class GameController : GameSystem
 
 	private void ShowScorePopup(Vector3 _showPos, float _score)
 	{
-		GameObject popupScore = Instantiate(GD.factory.UIEffects[0], new Vector3(_showPos.x, _showPos.y + 5, _showPos.z), Quaternion.identity) as GameObject;
+		GameObject popupScore = Instantiate(GD.factory.UIEffects[0], new Vector3(_showPos.x, _showPos.y + 5, _showPos.z), Quaternion.identity);
 		popupScore.transform.LookAt(Camera.main.transform);
 		popupScore.SendMessage("SetScorePopup", _score);
 		// A bigger sound plays for larger totals: from 1030 up to and including 1070, and then
@@ -1295,7 +1295,7 @@ public class GameController : GameSystem
 	{
 		if(STATE == GameState.GAMEOVER)return;
 
-		float colorRange = 1f / ((float)GD.gameValue.m_nColorCount);
+		float colorRange = 1f / GD.gameValue.m_nColorCount;
 		float rand = UnityEngine.Random.value;
 		
 		ColorType beforeColor = nextColor;
@@ -1562,7 +1562,7 @@ public class GameController : GameSystem
 			}
 			
 			// Survival mode gives each turn three drops, which OnContainerHitGround counts down.
-			ContainerPerTurn = 3;
+			ContainerPerTurn = MAX_CONTAINER_PER_TURN;
 			GD.audio.PlaySE("snd_BellTwice", transform.position);
 		}
 	}
@@ -1783,7 +1783,7 @@ public class GameController : GameSystem
 				break;
 		}
 		
-		GameObject itemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity) as GameObject;
+		GameObject itemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity);
 		yield return new WaitForSeconds(1);
 		itemBox.SendMessage("OpenItemBox");
 		
@@ -1795,7 +1795,7 @@ public class GameController : GameSystem
 
     private IEnumerator GetCoinSequence(Vector3 _hitPos)
     {
-        GameObject coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity) as GameObject;
+        GameObject coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity);
         yield return new WaitForSeconds(1);
         GD.factory.PlayGameEffect(9, coin.transform.position, Quaternion.identity,
                                        iTween.Hash("position", new Vector3(-25.45f, 134.24f, -275f), "time", 1.0f));

@@ -242,7 +242,7 @@ public class UI_ModeButton : UI_ContainerButton
 		if (this.MM.dayNight.isNight && kindOfGame.gameMode == GAMEMODE.ARCADE
 			|| !this.MM.dayNight.isNight && kindOfGame.gameMode == GAMEMODE.SURVIVAL) {
 			MM.dayNight.SetTime (!kindOfGame.gameMode.Equals (GAMEMODE.ARCADE));
-			GD.audio.PlayBGM ((AudioManager.BGM)((kindOfGame.gameMode.Equals (GAMEMODE.ARCADE)) ? 0 : 1), true);
+			GD.audio.PlayBGM ((kindOfGame.gameMode.Equals (GAMEMODE.ARCADE)) ? AudioManager.BGM.Main_Day : AudioManager.BGM.Main_Night, true);
 		}
 		
 		// The modes must be set before UpdateUI, so the callback reads the new selection.
