@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class IntChangeMessage : StandardMessage
 {
-    public IntChangeMessage(GameObject s, string n, string v, int i) : base(s, n, v)
+    public IntChangeMessage(GameObject source, string name, string value, int changedInt) : base(source, name, value)
     {
-        ChangedInt = i;
+        ChangedInt = changedInt;
     }
 
     public int ChangedInt { get; set; }
@@ -18,9 +18,9 @@ public class IntChangeMessage : StandardMessage
 /// </summary>
 public class FloatChangeMessage : StandardMessage
 {
-    public FloatChangeMessage(GameObject s, string n, string v, float f) : base(s, n, v)
+    public FloatChangeMessage(GameObject source, string name, string value, float changedFloat) : base(source, name, value)
     {
-        ChangedFloat = f;
+        ChangedFloat = changedFloat;
     }
 
     public float ChangedFloat { get; set; }

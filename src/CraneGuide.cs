@@ -56,7 +56,7 @@ public class CraneGuide : MonoBehaviour
 		isSetGuide = true;
 	}
 
-	public void TurnGuide(bool _onOff, bool dontRotate = false)
+	public void TurnGuide(bool isOn, bool dontRotate = false)
 	{
 		//게임이 끝난 후 동작하지 않게 만들기
 		if (GC.STATE == GameSystem.GameState.CLEAR || GC.STATE == GameSystem.GameState.GAMEOVER)
@@ -64,7 +64,7 @@ public class CraneGuide : MonoBehaviour
 			return;
 		}
 
-		if (_onOff)
+		if (isOn)
 		{
 			// Alpha fades through SetAlpha, called by iTween by name, so that method name must
 			// stay as is.

@@ -21,9 +21,9 @@ public class Duck : MonoBehaviour {
 	void OnCollisionEnter(Collision c)
 	{
 		
-		string keyword = c.gameObject.tag;
+		string otherTag = c.gameObject.tag;
 		// Any tag starting with Ground counts as ground.
-		if(keyword.StartsWith("Ground")){
+		if(otherTag.StartsWith("Ground")){
 			
 			//SE
 			GD.audio.PlaySE("snd_Bell",transform.position,1);

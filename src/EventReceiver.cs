@@ -216,20 +216,20 @@ public class EventReceiver : MonoBehaviour
 
     /// <summary>
     /// Shows the given text index but still advances dialogIndex. Later sequential dialogs
-    /// therefore count on from the running index, not from _dialogIndex.
+    /// therefore count on from the running index, not from textIndex.
     /// </summary>
-    private void ShowDialog(bool isShowButton, int _dialogIndex)
+    private void ShowDialog(bool isShowButton, int textIndex)
     {
         dialogIndex++; 
 
         if (GD.gameMode == GAMEMODE.ARCADE)
         {
-            speechBubble.ShowDialog(GD.regionText.GetText(TextType.Tuto_Arcade, _dialogIndex), isShowButton);
+            speechBubble.ShowDialog(GD.regionText.GetText(TextType.Tuto_Arcade, textIndex), isShowButton);
         }
 
         if (GD.gameMode == GAMEMODE.SURVIVAL)
         {
-            speechBubble.ShowDialog(GD.regionText.GetText(TextType.Tuto_Survival, _dialogIndex), isShowButton);
+            speechBubble.ShowDialog(GD.regionText.GetText(TextType.Tuto_Survival, textIndex), isShowButton);
         }
 
         // A dialog without a button marks an action. Player confirms are ignored and only a
@@ -810,7 +810,7 @@ public class EventReceiver : MonoBehaviour
         FindObjectOfType<CraneGuide>().TurnGuide(true, true);
 
         int count = 4;
-        bool[] checkBool = new bool[count];
+        bool[] pressed = new bool[count];
 
         parentArrows.gameObject.SetActive(true);
         // Children 0–3 are the stick arrows and 4–5 the RB/RT arrows. This routine never
@@ -822,37 +822,37 @@ public class EventReceiver : MonoBehaviour
         {
             if (vecMove.Count > 0)
             {
-                int vec = 0;
+                int slot = 0;
                 bool isCheck = false;
                 
-                // The direction picks the arrow child and checkBool slot: Left 0, Front 1, Back 2,
+                // The direction picks the arrow child and pressed slot: Left 0, Front 1, Back 2,
                 // Right 3.
                 switch (vecMove.Dequeue())
                 {
                     case VECTOR.Front:
-                        vec = 1;
+                        slot = 1;
                         isCheck = true;
                         break;
                     case VECTOR.Back:
-                        vec = 2;
+                        slot = 2;
                         isCheck = true;
                         break;
                     case VECTOR.Left:
-                        vec = 0;
+                        slot = 0;
                         isCheck = true;
                         break;
                     case VECTOR.Right:
-                        vec = 3;
+                        slot = 3;
                         isCheck = true;
                         break;
                 }
 
-                if(isCheck && !checkBool[vec])
+                if(isCheck && !pressed[slot])
                 {
                     count--;
-                    checkBool[vec] = true;
-                    GD.audio.PlaySE("snd_Tuto_Keypressed", parentArrows.GetChild(vec).position);
-                    parentArrows.GetChild(vec).GetComponent<BGFX_Button>().Play();
+                    pressed[slot] = true;
+                    GD.audio.PlaySE("snd_Tuto_Keypressed", parentArrows.GetChild(slot).position);
+                    parentArrows.GetChild(slot).GetComponent<BGFX_Button>().Play();
                 }
             }
 
@@ -872,7 +872,7 @@ public class EventReceiver : MonoBehaviour
         vecMove.Clear();
 
         int count = 2;
-        bool[] checkBool = new bool[count];
+        bool[] pressed = new bool[count];
 
         parentArrows.gameObject.SetActive(true);
         parentArrows.GetChild(0).gameObject.SetActive(false);
@@ -886,28 +886,28 @@ public class EventReceiver : MonoBehaviour
         {
             if (vecMove.Count > 0)
             {
-                int vec = 0;
+                int slot = 0;
                 bool isCheck = false;
 
-                // Up lights arrow child 4 and Down child 5, four above the checkBool index.
+                // Up lights arrow child 4 and Down child 5, four above the pressed index.
                 switch (vecMove.Dequeue())
                 {
                     case VECTOR.Up:
-                        vec = 0;
+                        slot = 0;
                         isCheck = true;
                         break;
                     case VECTOR.Down:
-                        vec = 1;
+                        slot = 1;
                         isCheck = true;
                         break;
                 }
 
-                if (isCheck && !checkBool[vec])
+                if (isCheck && !pressed[slot])
                 {
                     count--;
-                    checkBool[vec] = true;
-                    GD.audio.PlaySE("snd_Tuto_Keypressed", parentArrows.GetChild(vec+4).position);
-                    parentArrows.GetChild(vec+4).GetComponent<BGFX_Button>().Play();
+                    pressed[slot] = true;
+                    GD.audio.PlaySE("snd_Tuto_Keypressed", parentArrows.GetChild(slot+4).position);
+                    parentArrows.GetChild(slot+4).GetComponent<BGFX_Button>().Play();
                 }
             }
 
@@ -1031,11 +1031,11 @@ public class EventReceiver : MonoBehaviour
     {
         UnityEngine.NavMeshAgent agent = GetComponent<UnityEngine.NavMeshAgent>();
         navMove myMove = GetComponent<navMove>();
-        GameObject tar = target as GameObject;
+        GameObject targetObject = target as GameObject;
 
         myMove.ChangeSpeed(4f);
-        // tar is null unless target is a GameObject.
-        agent.SetDestination(tar.transform.position);
+        // targetObject is null unless target is a GameObject.
+        agent.SetDestination(targetObject.transform.position);
 
         // remainingDistance is not meaningful until the path has been computed.
         while (agent.pathPending)
@@ -1072,10 +1072,10 @@ public class EventReceiver : MonoBehaviour
     {
         // target must be a GameObject. Each call hides it 6 s after its own start, even if a later
         // call showed it again.
-        GameObject tar = target as GameObject;
-        tar.SetActive(true);
+        GameObject targetObject = target as GameObject;
+        targetObject.SetActive(true);
 
         yield return new WaitForSeconds(6f);
-        tar.SetActive(false);
+        targetObject.SetActive(false);
     }
 }

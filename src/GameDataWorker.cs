@@ -162,11 +162,11 @@ public class GameDataWorker : MonoBehaviour {
 					StringBuilder strBuffer = new StringBuilder ();
 					strBuffer.Append (nameSemantics[0]);
 					strBuffer.Remove (0, 36);
-					string str = strBuffer.ToString ().Trim ();
-					int num = 0;
-					if (int.TryParse (str, out num) == true) {
-						if (_serial < num) {
-							_serial = num;
+					string serialText = strBuffer.ToString ().Trim ();
+					int fileSerial = 0;
+					if (int.TryParse (serialText, out fileSerial) == true) {
+						if (_serial < fileSerial) {
+							_serial = fileSerial;
 						}
 					}
 				}
@@ -175,10 +175,10 @@ public class GameDataWorker : MonoBehaviour {
 			// present it is saved as 5.
 			_serial++; //마지막 넘버 체크후 ++해서 뒤에 이름 붙여줌.
 
-			string _imagePath = "QUADAVIK_Screenshot_" + _serial.ToString () + ".png";
+			string fileName = "QUADAVIK_Screenshot_" + _serial.ToString () + ".png";
 			GD.audio.PlaySE ("snd_Switch", Camera.main.transform.position, 1f);
-			Debug.Log ("Screentshot " + _imagePath);
-			Application.CaptureScreenshot (imagePath + _imagePath);
+			Debug.Log ("Screentshot " + fileName);
+			Application.CaptureScreenshot (imagePath + fileName);
 		}
 	}
 
@@ -200,25 +200,25 @@ public class GameDataWorker : MonoBehaviour {
 			showPopup.HidePopup ();
 		}
 		
-		Transform _trans = this.transform;
+		Transform anchor = this.transform;
 		float _forward = 0;
 		if (GD.IsOnScene (SCENENAME.CS_Main)) {
-			_trans = Object.FindObjectOfType<MenuManager> ().transform;
+			anchor = Object.FindObjectOfType<MenuManager> ().transform;
 			_forward = SystemValues.forwardPopupInMain;
 		} else if (GD.IsOnScene (SCENENAME.CS_Game)) {
 
-			_trans = Object.FindObjectOfType<GameController> ().transform;
+			anchor = Object.FindObjectOfType<GameController> ().transform;
 			_forward = SystemValues.forwardPopupInGame;
 		}
 
-		GameObject _instantiate = Object.Instantiate (GD.factory.UIEffects[1], new Vector3 (_trans.position.x, 0, _trans.position.z), _trans.rotation) as GameObject;
-		Transform _inst_trans = _instantiate.transform;
+		GameObject popup = Object.Instantiate (GD.factory.UIEffects[1], new Vector3 (anchor.position.x, 0, anchor.position.z), anchor.rotation) as GameObject;
+		Transform popupTransform = popup.transform;
 		// The popup is placed at floor height in front of the anchor, then turned around to face
 		// back toward it.
-		_inst_trans.Translate (Vector3.forward * _forward);
-		_inst_trans.Rotate (Vector3.up * 180f);
+		popupTransform.Translate (Vector3.forward * _forward);
+		popupTransform.Rotate (Vector3.up * 180f);
 
-		showPopup = _instantiate.GetComponent<UI_MessagePopup> ();
+		showPopup = popup.GetComponent<UI_MessagePopup> ();
 		showPopup.SetMessagePopup (new System.Object[] { _title, _content, _skippable, _SoundToPlay });
 	}
 	public void Recenter () {

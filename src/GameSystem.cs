@@ -118,7 +118,7 @@ public class GameSystem : MonoBehaviour {
 		}
 	}
 
-	public void RotateMenu(int vec, bool _playSound = true){
+	public void RotateMenu(int vec, bool playSound = true){
 		// Directions 0 to 3 map to offsets 0, +90, -90 and +180 degrees from constRotateY; other
 		// values leave the rotation unchanged but are still stored as current.
 		switch (vec) {
@@ -138,7 +138,7 @@ public class GameSystem : MonoBehaviour {
 
 		_currentMenuRotVec = vec;
 
-		if (_playSound)
+		if (playSound)
 			GD.audio.PlaySE ("snd_Switch", this.transform.position, 1.0f);
 
 		// Listeners get the applied direction as a string in the same "ReadyToRotate" message used
@@ -196,12 +196,12 @@ public class GameSystem : MonoBehaviour {
 	{
 	}
 
-	protected void ChangeState(GameState _STATE) {
-		STATE = _STATE;
+	protected void ChangeState(GameState state) {
+		STATE = state;
 
-		print ("[GC] ChangeState : " + _STATE.ToString ());
+		print ("[GC] ChangeState : " + state.ToString ());
 
-		switch (_STATE) {
+		switch (state) {
 		case GameSystem.GameState.STANDBY:
 			OnChangeStateStandby ();
 			break;

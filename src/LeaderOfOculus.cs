@@ -57,12 +57,12 @@ public class LeaderOfOculus : LeaderSystem {
 
     protected override void Record(bool isHandMode, int score, bool isTotal = false)
     {
-        LeaderData l = new LeaderData(score);
+        LeaderData entry = new LeaderData(score);
 
         // to disable the auto update
         bool UpdateIfBest = false;
         
-        Oculus.Platform.Leaderboards.WriteEntry(GetKey(isHandMode, isTotal), l.score, l.CustomData_Byte(), UpdateIfBest).OnComplete(delegate (Oculus.Platform.Message msg)
+        Oculus.Platform.Leaderboards.WriteEntry(GetKey(isHandMode, isTotal), entry.score, entry.CustomData_Byte(), UpdateIfBest).OnComplete(delegate (Oculus.Platform.Message msg)
         {
             // Cleared before the error check so a failed write does not leave recording stuck.
             isRecording = false;

@@ -383,13 +383,13 @@ public class MenuManager : MonoBehaviour
             {
                 if(currentMenu != null && currentMenu.Equals(menu_Singleplay))
                 {
-                    int type = -1;
-                    bool isOnoff = false;
+                    int unlockValue = -1;
+                    bool isChanged = false;
                     if (Input.GetKeyDown(KeyCode.U))
-                        type = 0;
+                        unlockValue = 0;
                     if (Input.GetKeyDown(KeyCode.R))
-                        type = 1;
-                    if (type >= 0)
+                        unlockValue = 1;
+                    if (unlockValue >= 0)
                     {
                         var save = SaveDataManager.GetInstance;
                         var kind = new GameData.KindOfGame();
@@ -400,7 +400,7 @@ public class MenuManager : MonoBehaviour
                                 for (COLORMODE color = COLORMODE.COLOR3; color <= COLORMODE.BOX10; color++)
                                 {
                                     kind.Set(mode,con,color);
-                                    save.SetData(UserData.DATATYPE.Unlock,kind,GD.isHandMode,type);
+                                    save.SetData(UserData.DATATYPE.Unlock,kind,GD.isHandMode,unlockValue);
                                 }
                             }
                         }
@@ -409,40 +409,40 @@ public class MenuManager : MonoBehaviour
                         kind.Set(GAMEMODE.ARCADE, CONTAINERMODE.BASIC, COLORMODE.COLOR3);
                         save.SetData(UserData.DATATYPE.Unlock,kind, GD.isHandMode, 0);
                         kind.Set(GAMEMODE.SURVIVAL, CONTAINERMODE.TUTORIAL, COLORMODE.TUTORIAL);
-                        save.SetData(UserData.DATATYPE.Unlock,kind, GD.isHandMode, type);
-                        isOnoff = true;
+                        save.SetData(UserData.DATATYPE.Unlock,kind, GD.isHandMode, unlockValue);
+                        isChanged = true;
                     }
-                    UI_ModeButton buttons = null;
+                    UI_ModeButton modeButton = null;
                     if (Input.GetKeyDown(KeyCode.Q))
                     {
                         if (selectedButton != null && selectedButton.GetComponent<UI_ModeButton>() != null)
                         {
-                            buttons = selectedButton.GetComponent<UI_ModeButton>();
-                            if(buttons.SetCoin(true))
-                                isOnoff = true;
+                            modeButton = selectedButton.GetComponent<UI_ModeButton>();
+                            if(modeButton.SetCoin(true))
+                                isChanged = true;
                         }
                     }
                     else if (Input.GetKeyDown(KeyCode.W))
                     {
                         if (selectedButton != null && selectedButton.GetComponent<UI_ModeButton>() != null)
                         {
-                            buttons = selectedButton.GetComponent<UI_ModeButton>();
-                            if(buttons.SetCoin(false))
-                                isOnoff = true;
+                            modeButton = selectedButton.GetComponent<UI_ModeButton>();
+                            if(modeButton.SetCoin(false))
+                                isChanged = true;
                         }
                     }
 
                     // Hiding the page and showing it again one frame later rebuilds the buttons
                     // from the new save data; the previous selection is then restored.
-                    if (isOnoff)
+                    if (isChanged)
                     {
                         menu_Singleplay.TurnMenuVisible(false);
 
                         yield return null;
                         menu_Singleplay.TurnMenuVisible(true);
                         menu_Singleplay.OpenMenu(Menu_SinglePlay.MODE.GameMode);
-                        if (buttons != null)
-                            selectedButton = buttons.gameObject;
+                        if (modeButton != null)
+                            selectedButton = modeButton.gameObject;
                     }
                 }
             }

@@ -16,10 +16,10 @@ public class Menu_LeaderAttribute : MonoBehaviour {
         this.score.text = data.score.ToString();
     }
 
-    public void Rank(int num)
+    public void Rank(int rankNumber)
     {
         // Two-digit rank, e.g. 3 becomes "03".
-        rank.text = num.ToString("00");
+        rank.text = rankNumber.ToString("00");
     }
     /// <summary>
     /// Placeholder for leaderboard rows with no entry.

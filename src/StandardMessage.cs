@@ -9,11 +9,11 @@ public class StandardMessage
     public string MessageName;
     public string MessageValue;
 
-    public StandardMessage(GameObject s, string n, string v)
+    public StandardMessage(GameObject source, string name, string value)
     {
-        MessageSource = s;
-        MessageName = n;
-        MessageValue = v;
+        MessageSource = source;
+        MessageName = name;
+        MessageValue = value;
     }
 }
 
@@ -22,9 +22,9 @@ public class StandardMessage
 /// </summary>
 public class ListMessage : StandardMessage
 {
-    public ListMessage(GameObject s, string n, string v, int i, int l) : base(s, n, v)
+    public ListMessage(GameObject source, string name, string value, int index, int length) : base(source, name, value)
     {
-        Index = i; Length = l;
+        Index = index; Length = length;
     }
 
     public int Index { get; set; }

@@ -26,11 +26,11 @@ public class TeaserIntroContainer : MonoBehaviour
     }
 
     // Explode
-    protected void Explode(GameObject _cb, Vector3 _pos)
+    protected void Explode(GameObject target, Vector3 position)
     {
-        _cb.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
 
-        Vector3 explosionPos = _pos;
+        Vector3 explosionPos = position;
         float explosionRange = 500f;
 
         GameData.GetInstance.factory.PlayGameEffect(0, explosionPos, Quaternion.identity, null); //Particle   
@@ -38,25 +38,25 @@ public class TeaserIntroContainer : MonoBehaviour
         Vector3 centerPos = explosionPos;
         Collider[] colliders = Physics.OverlapSphere(centerPos, explosionRange);
 
-        foreach (Collider exColliders in colliders)
+        foreach (Collider hit in colliders)
         {
 
             // Skip ground and water colliders; stop anything moving along a spline.
-            SWS.splineMove spMove = exColliders.gameObject.GetComponent<SWS.splineMove>();
+            SWS.splineMove spMove = hit.gameObject.GetComponent<SWS.splineMove>();
             // Ground and water layers get no spline stop, no force and no message.
-            if (exColliders.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
-                exColliders.gameObject.layer == LayerMask.NameToLayer("Water"))
+            if (hit.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
+                hit.gameObject.layer == LayerMask.NameToLayer("Water"))
             {
                 continue;
             }
             else if (spMove != null)
                 spMove.Stop();
 
-            float distance = Vector3.Distance(explosionPos, exColliders.gameObject.transform.position);
+            float distance = Vector3.Distance(explosionPos, hit.gameObject.transform.position);
             // 400000 at the centre, 275000 at 250 units, 150000 at 500.
             float power = 250000 * (explosionRange - distance) / explosionRange + 150000;
 
-            Rigidbody rig = exColliders.GetComponent<Rigidbody>();
+            Rigidbody rig = hit.GetComponent<Rigidbody>();
             if (rig != null)
             {
                 rig.isKinematic = false;
@@ -64,7 +64,7 @@ public class TeaserIntroContainer : MonoBehaviour
             }
 
             // Call the object's dynamic function
-            exColliders.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
+            hit.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
         }
 
         AM.PlaySE("Explosion_000", explosionPos, 1);

@@ -97,19 +97,19 @@ public class TimeBomb : MonoBehaviour
             {
                 // Compares the whole seconds before and after the tick to detect crossing a second
                 // boundary. Going from 7.02 to 6.98 plays one beep.
-                int timeBomb = (int)bombTime;
+                int wholeSeconds = (int)bombTime;
                 bombTime -= Time.deltaTime;
 
-                if (timeBomb != ((int)bombTime))
+                if (wholeSeconds != ((int)bombTime))
                 {
                     // From 10 down to 6 s, two beeps 0.2 s apart; below 6 s, three beeps. This
                     // happens once per second boundary.
-                    if (6 <= timeBomb && timeBomb <= 10)
+                    if (6 <= wholeSeconds && wholeSeconds <= 10)
                     {
                         GD.audio.PlaySE("snd_Beep", myPos);
                         Invoke("PlayBeep", 0.2f);
                     }
-                    else if (timeBomb < 6)
+                    else if (wholeSeconds < 6)
                     {
                         GD.audio.PlaySE("snd_Beep", myPos);
                         Invoke("PlayBeep", 0.1f);

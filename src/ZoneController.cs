@@ -16,16 +16,16 @@ public class ZoneController : MonoBehaviour {
     List<ContainerBox> containers;
 
     public DlTouchedBox TouchedBox;
-    public delegate void DlTouchedBox(int num);
+    public delegate void DlTouchedBox(int touchNum);
     
     void Awake()
     {
         containers = new List<ContainerBox>();
         for (int i = 0; i < CBC.transform.childCount; i++)
         {
-            ContainerBox _cb = CBC.transform.GetChild(i).GetComponent<ContainerBox>();
-            if(_cb != null)
-                containers.Add(_cb);
+            ContainerBox box = CBC.transform.GetChild(i).GetComponent<ContainerBox>();
+            if(box != null)
+                containers.Add(box);
         }
     }
 
@@ -34,20 +34,20 @@ public class ZoneController : MonoBehaviour {
         GameData GD = GameData.GetInstance;
 	}
 
-    public void SetPlayZone(bool isTrue)
+    public void SetPlayZone(bool isActive)
     {
-        this.gameObject.SetActive(isTrue);
+        this.gameObject.SetActive(isActive);
 
-        CBC.SetActive(isTrue);
-        CBC.GetComponent<Collider>().enabled = isTrue;
+        CBC.SetActive(isActive);
+        CBC.GetComponent<Collider>().enabled = isActive;
 
         for (int i = 0; i < containers.Count; i++)
         {
-            containers[i].Init(isTrue, i);
+            containers[i].Init(isActive, i);
             
             // Removed before it is added again, so each box's handler is in the delegate once.
             TouchedBox -= containers[i].SetTouchState;
-            if (isTrue)
+            if (isActive)
                 TouchedBox += containers[i].SetTouchState;
         }
 
