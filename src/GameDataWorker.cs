@@ -211,7 +211,7 @@ public class GameDataWorker : MonoBehaviour {
 			_forward = SystemValues.forwardPopupInGame;
 		}
 
-		GameObject popup = Object.Instantiate (GD.factory.UIEffects[1], new Vector3 (anchor.position.x, 0, anchor.position.z), anchor.rotation) as GameObject;
+		GameObject popup = Object.Instantiate (GD.factory.UIEffects[1], new Vector3 (anchor.position.x, 0, anchor.position.z), anchor.rotation);
 		Transform popupTransform = popup.transform;
 		// The popup is placed at floor height in front of the anchor, then turned around to face
 		// back toward it.

@@ -20,7 +20,7 @@ public class Menu_Multiplayer : MenuController {
         tex_Discription.text = GD.regionText.GetText(Quadavik.XmlData.TextType.Sentence, 2);
 
         // The network option stays locked whenever this menu opens.
-        Button(1).SetButtonLock(true);
+        Button((int)BUTTON.Network).SetButtonLock(true);
 
         OpenMenus(MODE.Select);
         ShowDescriptionText(1);
@@ -33,15 +33,15 @@ public class Menu_Multiplayer : MenuController {
     {
         if (GD.unlockFlag)
         {
-            Button(3).SetButtonLock(true, true);
-            Button(4).SetButtonLock(true);
-            Button(5).SetButtonLock(true);
+            Button((int)BUTTON.LocalPlay).SetButtonLock(true, true);
+            Button((int)BUTTON.LocalMode).SetButtonLock(true);
+            Button((int)BUTTON.LocalColor).SetButtonLock(true);
         }
         else
         {
-            Button(3).SetButtonLock(false);
-            Button(4).SetButtonLock(false);
-            Button(5).SetButtonLock(false);
+            Button((int)BUTTON.LocalPlay).SetButtonLock(false);
+            Button((int)BUTTON.LocalMode).SetButtonLock(false);
+            Button((int)BUTTON.LocalColor).SetButtonLock(false);
         }
     }
 
@@ -105,15 +105,15 @@ public class Menu_Multiplayer : MenuController {
         switch (type)
         {
             case BUTTON.LocalMode:
-                Button(4).SetButtonText(GD.regionText.ModeTranslation(GD.containerMode));
+                Button((int)BUTTON.LocalMode).SetButtonText(GD.regionText.ModeTranslation(GD.containerMode));
                 SetArrow(BUTTON.LocalMode);
                 break;
             case BUTTON.LocalColor:
-                Button(5).SetColorType();
+                Button((int)BUTTON.LocalColor).SetColorType();
                 SetArrow(BUTTON.LocalColor);
                 break;
             case BUTTON.LocalController:
-                Button(6).SetButtonText(GD.isHandMode ? GD.regionText.GetText(Quadavik.XmlData.TextType.Other, 60) : GD.regionText.GetText(Quadavik.XmlData.TextType.Other, 59));
+                Button((int)BUTTON.LocalController).SetButtonText(GD.isHandMode ? GD.regionText.GetText(Quadavik.XmlData.TextType.Other, 60) : GD.regionText.GetText(Quadavik.XmlData.TextType.Other, 59));
                 SetArrow(BUTTON.LocalController);
                 break;
         }
@@ -169,7 +169,7 @@ public class Menu_Multiplayer : MenuController {
                 }
                 GD.SetGameMode(GAMEMODE.MULTIPLAY);
                 GD.isTogether = false;
-                MM.selectedButton = Button(0).gameObject;
+                MM.selectedButton = Button((int)BUTTON.Local).gameObject;
                 break;
             case MODE.Local:
 
@@ -189,7 +189,7 @@ public class Menu_Multiplayer : MenuController {
                 //Color
                 UpdateUI(BUTTON.LocalColor);
 
-                MM.selectedButton = Button(3).gameObject;
+                MM.selectedButton = Button((int)BUTTON.LocalPlay).gameObject;
 
                 break;
             case MODE.Network:
@@ -208,12 +208,12 @@ public class Menu_Multiplayer : MenuController {
                 // Left is ignored at the first container mode so the value never goes below zero;
                 // right is always passed on.
                 if (isLeft && GD.containerMode > 0 || !isLeft) GD.SetContainerMode(isLeft);
-                Button(4).OnPressSide(isLeft);
+                Button((int)BUTTON.LocalMode).OnPressSide(isLeft);
                 UpdateUI(BUTTON.LocalMode);
                 break;
             case "Button_Color":
                 GD.SetColorMode(isLeft);
-                Button(5).OnPressSide(isLeft);
+                Button((int)BUTTON.LocalColor).OnPressSide(isLeft);
                 UpdateUI(BUTTON.LocalColor);
                 break;
             case "Button_Controller":
@@ -224,7 +224,7 @@ public class Menu_Multiplayer : MenuController {
                     if (isLeft && GD.isHandMode) GD.isHandMode = false;
                     else if (!isLeft && !GD.isHandMode) GD.isHandMode = true;
                 }
-                Button(6).OnPressSide(isLeft);
+                Button((int)BUTTON.LocalController).OnPressSide(isLeft);
                 UpdateUI(BUTTON.LocalController);
                 break;
 

@@ -59,9 +59,9 @@ public class ZoneController : MonoBehaviour {
         // three containers per floor in child order.
         floor--;
         line--;
-        containers[floor * 3 + line].SetTutorialColor(color, hasItem, isFreeze);
+        containers[floor * SystemValues.MAX_CONTAINER_LINE + line].SetTutorialColor(color, hasItem, isFreeze);
 
-        return containers[floor * 3 + line];
+        return containers[floor * SystemValues.MAX_CONTAINER_LINE + line];
     }
 
     public void FreezeAllBox(bool isFreeze)
