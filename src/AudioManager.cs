@@ -191,13 +191,13 @@ public class AudioManager : MonoBehaviour
     public void ChangeVolume(bool isBGM, bool isUp)
     {
         // Steps by 0.1 and clamps to 0..1, e.g. 0.95 up gives 1.0.
-        float v = (isBGM ? volumeBGM : volumeSE) + (isUp ? + 0.1f : - 0.1f);
-        v = Mathf.Clamp(v, 0, 1);
+        float volume = (isBGM ? volumeBGM : volumeSE) + (isUp ? + 0.1f : - 0.1f);
+        volume = Mathf.Clamp(volume, 0, 1);
         
-        if (isBGM)          { volumeBGM = v; }
-        else                { volumeSE = v;  }
+        if (isBGM)          { volumeBGM = volume; }
+        else                { volumeSE = volume;  }
 
-        save.SetData(Quadavik.SaveSystem.SystemData.DATATYPE.Option, (isBGM) ? Quadavik.SaveSystem.SystemData.OPTION.BGM : Quadavik.SaveSystem.SystemData.OPTION.SE, v);
+        save.SetData(Quadavik.SaveSystem.SystemData.DATATYPE.Option, (isBGM) ? Quadavik.SaveSystem.SystemData.OPTION.BGM : Quadavik.SaveSystem.SystemData.OPTION.SE, volume);
 
         // Applies the BGM volume immediately. The SE volume only reaches effects started
         // afterwards, because it is passed at Play.

@@ -302,24 +302,24 @@ public class CraneController : MonoBehaviour
 		// turns), 3 negates both (half turn); 0 leaves input as read.
 		if (headVec > 0)
 		{
-			var t1 = 0f;
+			var swap = 0f;
 
 			switch (headVec)
 			{
 				case 1:
-					t1 = craneVector.z;
+					swap = craneVector.z;
 
 					craneVector.z = craneVector.x;
-					craneVector.x = t1;
+					craneVector.x = swap;
 
 					craneVector.z *= -1;
 					break;
 
 				case 2:
-					t1 = craneVector.z;
+					swap = craneVector.z;
 
 					craneVector.z = craneVector.x;
-					craneVector.x = t1;
+					craneVector.x = swap;
 
 					craneVector.x *= -1;
 					break;
@@ -357,13 +357,13 @@ public class CraneController : MonoBehaviour
 		//물릴때 물리 무시하고 강제로 이동시킴
 		while (hand.isEnter && before.Count > 0)
 		{
-			var l = before.Count - 1;
+			var last = before.Count - 1;
 
-			Trn_ArmPivot.localRotation = before[l].pivot;
-			Trn_Trolley.localPosition = before[l].trolley;
-			Trn_Hand.localPosition = before[l].hand;
+			Trn_ArmPivot.localRotation = before[last].pivot;
+			Trn_Trolley.localPosition = before[last].trolley;
+			Trn_Hand.localPosition = before[last].hand;
 
-			before.RemoveAt(l);
+			before.RemoveAt(last);
 		}
 	}
 

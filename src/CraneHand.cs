@@ -7,9 +7,9 @@ public class CraneHand : MonoBehaviour
 {
 	public bool isEnter; // 손이 상자에 닿았는지
 
-	void OnCollisionStay(Collision coli)
+	void OnCollisionStay(Collision collision)
 	{
-		if (coli.gameObject.tag == "Container")
+		if (collision.gameObject.tag == "Container")
 		{
 			isEnter = true;
 		}

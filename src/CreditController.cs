@@ -63,9 +63,9 @@ public class CreditController : MonoBehaviour
             print("CreditController started");
             PlayAni(ANI.Idle_Dance);
 
-            foreach (CanvasGroup t in Credit_Texts)
+            foreach (CanvasGroup creditText in Credit_Texts)
             {
-                t.alpha = 0;
+                creditText.alpha = 0;
             }
 
             Renderer_Skip.SetAlpha(0);
@@ -139,8 +139,8 @@ public class CreditController : MonoBehaviour
 
             case 6:
                 GD.audio.PlaySE("snd_ShipHorn", ShipHornSoundPos.position);
-                foreach (GameObject o in fireworks)
-                    o.SetActive(true);
+                foreach (GameObject firework in fireworks)
+                    firework.SetActive(true);
 
                 break;
 
@@ -156,8 +156,7 @@ public class CreditController : MonoBehaviour
                 break;
         }
 
-        string test = "OnPointEnter called : " + pointNum;
-        print(test);
+        print("OnPointEnter called : " + pointNum);
     }
 
     /// <summary>

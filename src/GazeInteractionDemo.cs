@@ -18,9 +18,9 @@ public class GazeInteractionDemo : MonoBehaviour
 	/// Only stores the delay; it reaches the input module when ApplyNewGazeInteractionDelay is
 	/// called.
 	/// </summary>
-	public void SetNewGazeInteractionDelay(float d) 
+	public void SetNewGazeInteractionDelay(float delay) 
 	{
-		newGazeInteractionDelay = d;
+		newGazeInteractionDelay = delay;
 	}
 
 	public void ApplyNewGazeInteractionDelay() 

@@ -187,11 +187,11 @@ public class Leaderboard : MonoBehaviour
             // Offsets run from -2 to +2 around the user; ones outside the list are skipped.
             for (int i = 0; i < 5; i++)
             {
-                int check = myNumber + (i - (5 / 2));
+                int nearIndex = myNumber + (i - (5 / 2));
 
-                if (0 <= check && check < datas.Count)
+                if (0 <= nearIndex && nearIndex < datas.Count)
                 {
-                    InsertContent(check + 1, datas[check]);
+                    InsertContent(nearIndex + 1, datas[nearIndex]);
                     totalCount++;
                 }
             }

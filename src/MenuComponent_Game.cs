@@ -71,17 +71,17 @@ public class MenuComponent_Game : MenuController
     {
         get
         {
-            UI_IntDisplay _ui = ui_Scores[0];
+            UI_IntDisplay display = ui_Scores[0];
             switch (GD.gameMode)
             {
                 case GAMEMODE.ARCADE:
-                    _ui = ui_Scores[0];
+                    display = ui_Scores[0];
                     break;
                 case GAMEMODE.SURVIVAL:
-                    _ui = ui_Scores[1];
+                    display = ui_Scores[1];
                     break;
             }
-            return _ui;
+            return display;
         }
     }
 
@@ -89,12 +89,12 @@ public class MenuComponent_Game : MenuController
     {
         get
         {
-            UI_StringDisplay _ui = ui_ConCounts[0];
+            UI_StringDisplay display = ui_ConCounts[0];
             if (GD.gameMode == GAMEMODE.SURVIVAL)
             {
-                _ui = (GD.isTogether ? ui_ConCounts[1] : ui_ConCounts[0]);
+                display = (GD.isTogether ? ui_ConCounts[1] : ui_ConCounts[0]);
             }
-            return _ui;
+            return display;
         }
     }
 

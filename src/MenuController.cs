@@ -81,12 +81,12 @@ public abstract class MenuController : MonoBehaviour
     /// Out-of-range numbers return the first button rather than throwing; an empty list still
     /// throws on the first access.
     /// </summary>
-    protected UI_ContainerButton Button(int num)
+    protected UI_ContainerButton Button(int index)
     {
         UI_ContainerButton returnValue = m_ContainerButtons[0];
-        if (m_ContainerButtons.Length > 0 && num < m_ContainerButtons.Length)
+        if (m_ContainerButtons.Length > 0 && index < m_ContainerButtons.Length)
         {
-            returnValue = m_ContainerButtons[num];
+            returnValue = m_ContainerButtons[index];
         }
         return returnValue;
     }
@@ -160,11 +160,11 @@ public abstract class MenuController : MonoBehaviour
     /// <summary>
     /// Indices past the end of the button list are ignored.
     /// </summary>
-    public void LockMenu(int num, bool isLock, bool hideLockImage = false)
+    public void LockMenu(int index, bool isLock, bool hideLockImage = false)
     {
-        if (m_ContainerButtons.Length > num)
+        if (m_ContainerButtons.Length > index)
         {
-            m_ContainerButtons[num].SetButtonLock(isLock, hideLockImage);
+            m_ContainerButtons[index].SetButtonLock(isLock, hideLockImage);
         }
 
     }

@@ -39,19 +39,19 @@ public class ResumeEverything : MonoBehaviour
 
     public void Resume()
     {
-        foreach (ParticlePause pausedPSs in pausedPS)
+        foreach (ParticlePause paused in pausedPS)
         {
-            pausedPSs.ResumeParticles();
+            paused.ResumeParticles();
         }
 
         // Rigidbodies tagged "Finish" keep their kinematic state and stay fixed.
-        for (int AllRigidCount = 0; AllRigidCount < allrigids.Length; AllRigidCount++)
+        for (int i = 0; i < allrigids.Length; i++)
         {
-            if (allrigids[AllRigidCount].CompareTag("Finish"))
+            if (allrigids[i].CompareTag("Finish"))
             {
                 continue;
             }
-            allrigids[AllRigidCount].isKinematic = false;
+            allrigids[i].isKinematic = false;
         }
 
         // Runs after the bodies are made non-kinematic, so the explosion force can move them.
@@ -80,11 +80,11 @@ public class ResumeEverything : MonoBehaviour
     }
 
     // Explode
-    void Explode(GameObject _cb, Vector3 _pos)
+    void Explode(GameObject target, Vector3 position)
     {
-        _cb.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("Exploded", SendMessageOptions.DontRequireReceiver);
 
-        Vector3 explosionPos = _pos;
+        Vector3 explosionPos = position;
         float explosionRange = 500f;
 
         GameData.GetInstance.factory.PlayGameEffect(0, explosionPos, Quaternion.identity, null); //Particle   
@@ -92,30 +92,30 @@ public class ResumeEverything : MonoBehaviour
         Vector3 centerPos = explosionPos;
         Collider[] colliders = Physics.OverlapSphere(centerPos, explosionRange);
 
-        foreach (Collider exColliders in colliders)
+        foreach (Collider hit in colliders)
         {
 
             // Skip ground and water colliders; stop anything moving along a spline.
-            splineMove spMove = exColliders.gameObject.GetComponent<splineMove>();
+            splineMove spMove = hit.gameObject.GetComponent<splineMove>();
             // Ground and water colliders get no spline stop, no force and no destruction message.
-            if (exColliders.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
-                exColliders.gameObject.layer == LayerMask.NameToLayer("Water"))
+            if (hit.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
+                hit.gameObject.layer == LayerMask.NameToLayer("Water"))
             {
                 continue;
             }
             else if (spMove != null)
                 spMove.Stop();
 
-            float distance = Vector3.Distance(explosionPos, exColliders.gameObject.transform.position);
+            float distance = Vector3.Distance(explosionPos, hit.gameObject.transform.position);
             // Force falls linearly with distance: 400000 at the centre, 275000 at 250 units and
             // 150000 at 500.
             float power = 250000 * (explosionRange - distance) / explosionRange + 150000;
 
-            Rigidbody rig = exColliders.GetComponent<Rigidbody>();
+            Rigidbody rig = hit.GetComponent<Rigidbody>();
             if (rig != null)
             {
-                if (exColliders.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
-                    exColliders.gameObject.layer == LayerMask.NameToLayer("Water"))
+                if (hit.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
+                    hit.gameObject.layer == LayerMask.NameToLayer("Water"))
                 {
                     continue;
                 }
@@ -123,7 +123,7 @@ public class ResumeEverything : MonoBehaviour
             }
 
             // Call the object's dynamic function
-            exColliders.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
+            hit.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
         }
         Destroy(GetComponent<Animator>());
         ShakeCamera("y", 5, 3);

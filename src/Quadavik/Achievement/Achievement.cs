@@ -92,14 +92,14 @@ namespace Quadavik.Achievement
         {
             icons = new Sprite[2, (int)KEY_ACHIEVEMENT.TOTAL];
 
-            Sprite[] temp = Resources.LoadAll<Sprite>("Achievement/");
-            int tempCount = 0;
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Achievement/");
+            int spriteIndex = 0;
             for (KEY_ACHIEVEMENT key = KEY_ACHIEVEMENT.CargoOperator; key < KEY_ACHIEVEMENT.TOTAL; key++)
             {
                 for (int unlock = 0; unlock < 2; unlock++)
                 {
-                    icons[unlock, (int)key] = temp[tempCount];
-                    tempCount++;
+                    icons[unlock, (int)key] = sprites[spriteIndex];
+                    spriteIndex++;
                 }
             }
         }
@@ -251,7 +251,7 @@ namespace Quadavik.Achievement
             // amounts twice; a value recorded after this starts again from the saved one.
             recordProgress.Clear();
 
-            int r = 0;
+            int totalReward = 0;
             for (KEY_ACHIEVEMENT key = KEY_ACHIEVEMENT.CargoOperator; key < KEY_ACHIEVEMENT.TOTAL; key++)
             {
                 // cRANGOD's own check calls this method again with skipCrangod true; skipping it
@@ -268,17 +268,17 @@ namespace Quadavik.Achievement
                 {
                     if (progress >= condition) // 달성조건 확인
                     {
-                        r += reward;
+                        totalReward += reward;
                         UnLock(key, true);
                     }
                 }
                 else
                 {
-                    r += reward;
+                    totalReward += reward;
                 }
             }
 
-            return r;
+            return totalReward;
         }
 
         public void CheckAchievementCondition(KEY_ACHIEVEMENT key, out int progress, out int condition, out int reward)

@@ -194,15 +194,14 @@ namespace Quadavik.LeaderboardSystem
 
                 int totalScore = 0;
                 GameData.KindOfGame kind = new GameData.KindOfGame();
-                for (GAMEMODE i = GAMEMODE.ARCADE; i < GAMEMODE.Count; i++)
+                for (GAMEMODE gameMode = GAMEMODE.ARCADE; gameMode < GAMEMODE.Count; gameMode++)
                 {
-                    for (CONTAINERMODE j = CONTAINERMODE.BASIC; j < CONTAINERMODE.Count; j++)
+                    for (CONTAINERMODE containerMode = CONTAINERMODE.BASIC; containerMode < CONTAINERMODE.Count; containerMode++)
                     {
-                        for (COLORMODE k = COLORMODE.COLOR3; k < COLORMODE.Count; k++)
+                        for (COLORMODE colorMode = COLORMODE.COLOR3; colorMode < COLORMODE.Count; colorMode++)
                         {
-                            kind.Set(i, j, k);
-                            int value = SaveDataManager.GetInstance.GetDataToValue<int>(SaveSystem.UserData.DATATYPE.BestScore, kind, GD.isHandMode);
-                            totalScore += value;
+                            kind.Set(gameMode, containerMode, colorMode);
+                            totalScore += SaveDataManager.GetInstance.GetDataToValue<int>(SaveSystem.UserData.DATATYPE.BestScore, kind, GD.isHandMode);
                         }
                     }
                 }
