@@ -68,9 +68,9 @@ public class UI_CoinUnlockPopup : MonoBehaviour
 		// Fractions of the bar. For example, a score of 45 against a maximum of 100 fills it to
 		// 0.45; a score above the maximum fills it completely.
 		float targetFillAmount = Mathf.Min( Score / SystemValues.MAX_SCORE_ON_POPUP, 1f );
-		float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / (float)SystemValues.MAX_SCORE_ON_POPUP;
-		float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / (float)SystemValues.MAX_SCORE_ON_POPUP;
-		float Unlock3FillAmount = (float)SystemValues.UNLOCKSCORE_COIN3 / (float)SystemValues.MAX_SCORE_ON_POPUP;
+		float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / SystemValues.MAX_SCORE_ON_POPUP;
+		float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / SystemValues.MAX_SCORE_ON_POPUP;
+		float Unlock3FillAmount = (float)SystemValues.UNLOCKSCORE_COIN3 / SystemValues.MAX_SCORE_ON_POPUP;
 
 		// The bar grows by 0.01 every 0.033 s and never shrinks. A full bar from empty takes about
 		// 100 steps, about 3.3 s, and can overshoot the target by up to 0.01.

@@ -154,7 +154,7 @@ namespace Quadavik.Achievement
                     // The popup is placed at floor height under the menu or controller, pushed
                     // forward by the scene's distance, then turned 180 degrees to face back toward
                     // the player. In any other scene it spawns at this object with no offset.
-                    popup = Instantiate(GD.factory.UIEffects[3], new Vector3(posMenu.position.x, 0, posMenu.position.z), posMenu.rotation) as GameObject;
+                    popup = Instantiate(GD.factory.UIEffects[3], new Vector3(posMenu.position.x, 0, posMenu.position.z), posMenu.rotation);
                     Transform posPopup = popup.transform;
                     posPopup.Translate(Vector3.forward * distance);
                     posPopup.Rotate(Vector3.up * 180);

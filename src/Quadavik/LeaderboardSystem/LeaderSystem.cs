@@ -116,8 +116,8 @@ namespace Quadavik.LeaderboardSystem
         {
             maxShowCount = 500;
 
-            regionData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
-            worldData = new List<LeaderData>[(int)MAX_MODECOUNT * 2 + 1];
+            regionData = new List<LeaderData>[MAX_MODECOUNT * 2 + 1];
+            worldData = new List<LeaderData>[MAX_MODECOUNT * 2 + 1];
             for (int i = 0; i < regionData.Length; i++)
             {
                 regionData[i] = new List<LeaderData>();
