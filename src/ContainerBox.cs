@@ -113,15 +113,15 @@ public class ContainerBox : MonoBehaviour {
 			_itemType = value;
 			// Containers[4] is the item model. Good and Bad items hide the Normal model and show
 			// it instead, so itemType must be set after containerType.
-			GameObject gameObject = Containers[4];
+			GameObject itemModel = Containers[4];
 			switch (_itemType) {
 			case ContainerItemType.Good:
 				Container(ContainerType.Normal).SetActive(false);
-				gameObject.SetActive(true);
+				itemModel.SetActive(true);
 				break;
 			case ContainerItemType.Bad:
 				Container(ContainerType.Normal).SetActive(false);
-				gameObject.SetActive(true);
+				itemModel.SetActive(true);
 				break;
 			case ContainerItemType.Normal:
 				break;
@@ -195,13 +195,12 @@ public class ContainerBox : MonoBehaviour {
 	}
 
 	private void OnCollisionEnter(Collision c) {
-		string text = c.gameObject.tag;
+		string hitTag = c.gameObject.tag;
 		// Only boxes that have left the stacking area count as landing. A box resting inside the
 		// area never triggers ground logic.
-		if (!isInsideTriggerArea && text.StartsWith("Ground")) {
-			if (text.EndsWith("Truck")) {
-				SWS.splineMove component = c.gameObject.GetComponent<SWS.splineMove>();
-				component.Stop();
+		if (!isInsideTriggerArea && hitTag.StartsWith("Ground")) {
+			if (hitTag.EndsWith("Truck")) {
+				c.gameObject.GetComponent<SWS.splineMove>().Stop();
 				c.gameObject.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
 				GD.audio.PlaySE("snd_Honk", c.gameObject.transform.position, 1f);
 				// Retagging the truck stops later boxes from stopping and honking it again.
@@ -210,9 +209,9 @@ public class ContainerBox : MonoBehaviour {
 			if (wasColorHiddenByFloorLock) {
 				SetColorType(colorType);
 			}
-			// num stays 100 when the box had already landed, so repeat bounces fall in the 0..1030
+			// hitScore stays 100 when the box had already landed, so repeat bounces fall in the 0..1030
 			// band and show the small effect.
-			float num = 100f;
+			float hitScore = 100f;
 			// Landing is handled once per box. Later collisions only play sounds and effects.
 			if (!isHitGround) {
 				isHitGround = true;
@@ -222,7 +221,7 @@ public class ContainerBox : MonoBehaviour {
 				if (GC.selectedContainer == this) {
 					GC.SelectContainer(null);
 				}
-				num = GC.OnContainerHitGround(this);
+				hitScore = GC.OnContainerHitGround(this);
 				if (GC.isGameOver && containerType.Equals(ContainerType.GasTank)) {
 					ExplodeGasTank();
 				}
@@ -236,18 +235,18 @@ public class ContainerBox : MonoBehaviour {
 			}
 			// Pitch offset spans -0.3..+0.3; water lowers it by another 0.3, e.g. 0.5 becomes 0.2
 			// on land or -0.1 in water.
-			float num2 = Random.value * 0.1f * 6f - 0.3f;
+			float pitchOffset = Random.value * 0.1f * 6f - 0.3f;
 			if (isInWater) {
-				num2 -= 0.3f;
+				pitchOffset -= 0.3f;
 			}
 			if (containerType.Equals(ContainerType.Rubber)) {
-				GD.audio.PlaySE("snd_Rubber_Drop", myTransform.position, 1f + num2);
+				GD.audio.PlaySE("snd_Rubber_Drop", myTransform.position, 1f + pitchOffset);
 			}
 			else if (Random.value < 0.5f) {
-				GD.audio.PlaySE("Crash_000", myTransform.position, 1f + num2);
+				GD.audio.PlaySE("Crash_000", myTransform.position, 1f + pitchOffset);
 			}
 			else {
-				GD.audio.PlaySE("Crash_001", myTransform.position, 1f + num2);
+				GD.audio.PlaySE("Crash_001", myTransform.position, 1f + pitchOffset);
 			}
 			if (containerType == ContainerType.Background) {
 				return;
@@ -259,12 +258,12 @@ public class ContainerBox : MonoBehaviour {
 				// The value returned by OnContainerHitGround picks the effect: up to 1030 gives
 				// the small effect (none for rubber), 1030..1070 gives spark effect 4, and
 				// anything else gives spark effect 5.
-				if (0f < num && num <= 1030f) {
+				if (0f < hitScore && hitScore <= 1030f) {
 					if (!containerType.Equals(ContainerType.Rubber)) {
 						GD.factory.PlayGameEffect(3, c.contacts[0].point, Quaternion.identity);
 					}
 				}
-				else if (1030f < num && num <= 1070f) {
+				else if (1030f < hitScore && hitScore <= 1070f) {
 					GD.factory.PlayGameEffect(4, c.contacts[0].point);
 					GD.audio.PlaySE("snd_Spark2", c.contacts[0].point, 1f);
 				}
@@ -275,14 +274,14 @@ public class ContainerBox : MonoBehaviour {
 			}
 		}
 		else if (c.gameObject.name.StartsWith("Hand")) {
-			bool flag = c.gameObject.name.Equals("HandL");
-			bool flag2 = c.gameObject.name.Equals("HandR");
+			bool isLeftHand = c.gameObject.name.Equals("HandL");
+			bool isRightHand = c.gameObject.name.Equals("HandR");
 			switch (GD.platform) {
 			case PLATFORM.Oculus:
-				GC.CC.VibrateOculusTouch(flag, flag2, 0.5f, 1);
+				GC.CC.VibrateOculusTouch(isLeftHand, isRightHand, 0.5f, 1);
 				break;
 			case PLATFORM.Steam:
-				GC.CC.VibrateHTCVive(flag, flag2, 1f, 3);
+				GC.CC.VibrateHTCVive(isLeftHand, isRightHand, 1f, 3);
 				break;
 			}
 			float value = Random.value;
@@ -348,8 +347,8 @@ public class ContainerBox : MonoBehaviour {
 		}
 		else if (c.gameObject.CompareTag("Water")) {
 			isInWater = true;
-			float num = Random.value * 0.1f * 6f - 0.3f;
-			GameData.GetInstance.audio.PlaySE("snd_WaterSplash", myTransform.position, 1f + num);
+			float pitchOffset = Random.value * 0.1f * 6f - 0.3f;
+			GameData.GetInstance.audio.PlaySE("snd_WaterSplash", myTransform.position, 1f + pitchOffset);
 			GD.factory.PlayGameEffect(7, new Vector3(myTransform.position.x, 0f, myTransform.position.z));
 		}
 	}

@@ -352,8 +352,8 @@ public class GameData {
 		// The XML is read as 9 towers, each holding MAX_CONTAINER_FLOOR + 1 consecutive
 		// Tower_Mini_Color and Tower_Mini_Type nodes. Fewer nodes would make the index run past
 		// the list.
-		int _arrayleng = 9;
-		for (int j = 0; j < _arrayleng; j++) {
+		int _towerCount = 9;
+		for (int j = 0; j < _towerCount; j++) {
 			XmlNode[] _xmlNodeColor = new XmlNode[SystemValues.MAX_CONTAINER_FLOOR + 1];
 			XmlNode[] _xmlNodeType = new XmlNode[SystemValues.MAX_CONTAINER_FLOOR + 1];
 

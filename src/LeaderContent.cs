@@ -23,25 +23,25 @@ public class LeaderContent : MonoBehaviour {
 
     string TransModeName(CONTAINERMODE mode)
     {
-        string t = string.Empty;
+        string shortName = string.Empty;
 
         switch (mode)
         {
             case CONTAINERMODE.BASIC:
-                t = "BSC";
+                shortName = "BSC";
                 break;
             case CONTAINERMODE.EXPLOSIVE:
-                t = "EXP";
+                shortName = "EXP";
                 break;
             case CONTAINERMODE.RUBBERY:
-                t = "RUB";
+                shortName = "RUB";
                 break;
             case CONTAINERMODE.MIXED:
-                t = "MIX";
+                shortName = "MIX";
                 break;
         }
 
-        return t;
+        return shortName;
     }
 
     public void SetAttribute(int rank, string name, int score, CONTAINERMODE containerMode, COLORMODE colorMode, bool isMine)

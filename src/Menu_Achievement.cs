@@ -92,17 +92,17 @@ public class Menu_Achievement : MenuController
     /// </summary>
     public void MoveLR(bool isLeft, bool isOnPress = true)
     {
-        int num = currentButtonNum;
-        int remainder = num % MAX_HORIZONTAL;
+        int index = currentButtonNum;
+        int remainder = index % MAX_HORIZONTAL;
         if (isLeft && remainder > 0)
         {
             //set number left
-            MM.selectedButton = Button(num - 1).gameObject;
+            MM.selectedButton = Button(index - 1).gameObject;
         }
         else if (!isLeft && remainder < MAX_HORIZONTAL - 1)
         {
             //set number right
-            MM.selectedButton = Button(num + 1).gameObject;
+            MM.selectedButton = Button(index + 1).gameObject;
         }
     }
 }

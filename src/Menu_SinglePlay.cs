@@ -151,11 +151,11 @@ public class Menu_SinglePlay : MenuController {
         bool isGameMode = false;
         // True for the game-mode panel and false for the controller panel; it drives which title
         // and panel are shown.
-        bool isTurotialMode = type.Equals(MODE.GameMode);
+        bool isGameModePanel = type.Equals(MODE.GameMode);
 
-        selectMode.SetActive(isTurotialMode);
-        GO_Title[0].SetActive(isTurotialMode);
-        GO_Title[1].SetActive(!isTurotialMode);
+        selectMode.SetActive(isGameModePanel);
+        GO_Title[0].SetActive(isGameModePanel);
+        GO_Title[1].SetActive(!isGameModePanel);
 
         switch (type)
         {
@@ -172,28 +172,28 @@ public class Menu_SinglePlay : MenuController {
                 break;
             case MODE.GameMode:
 
-                GameData.KindOfGame modeList = new GameData.KindOfGame();
+                GameData.KindOfGame kindOfGame = new GameData.KindOfGame();
                 // The coin total is rebuilt from zero each time the panel opens, so it is not
                 // counted twice.
                 GD.allCoins = 0;
 
                 //存在するパターンすべてのボタンに対し、すべての情報を1回ずつ登録する。
 
-                int num = 0;
+                int buttonIndex = 0;
                 // Loop order gives buttons 0 to 15 as game mode × 8 + colour × 4 + container, the
                 // same formula used to restore the cursor below.
-                for (GAMEMODE i = GAMEMODE.ARCADE; i <= GAMEMODE.SURVIVAL; i++)
+                for (GAMEMODE mode = GAMEMODE.ARCADE; mode <= GAMEMODE.SURVIVAL; mode++)
                 {
-                    for (COLORMODE f = COLORMODE.COLOR3; f <= COLORMODE.COLOR5; f++)
+                    for (COLORMODE color = COLORMODE.COLOR3; color <= COLORMODE.COLOR5; color++)
                     {
-                        for (CONTAINERMODE j = CONTAINERMODE.BASIC; (int)j < 4; j++)
+                        for (CONTAINERMODE container = CONTAINERMODE.BASIC; container < CONTAINERMODE.Count; container++)
                         {
                             //総コイン枚数もここで
-                            GD.allCoins += GD.GetCoinToMode(i, j, f);
+                            GD.allCoins += GD.GetCoinToMode(mode, container, color);
 
-                            modeList.Set(i, j, f);
-                            Button(num).GetComponent<UI_ModeButton>().InitModeData(UpdateUI, modeList, sprites.spr_Coins[0], sprites.spr_Coins[1], GD.newUnlockedMode, num);
-                            num++;
+                            kindOfGame.Set(mode, container, color);
+                            Button(buttonIndex).GetComponent<UI_ModeButton>().InitModeData(UpdateUI, kindOfGame, sprites.spr_Coins[0], sprites.spr_Coins[1], GD.newUnlockedMode, buttonIndex);
+                            buttonIndex++;
                         }
                     }
                 }
@@ -204,11 +204,11 @@ public class Menu_SinglePlay : MenuController {
                 
                 // The two tutorial buttons follow at 16 and 17, matching INDEX_TUTO_ARCADE and
                 // INDEX_TUTO_SURVIVAL.
-                for (GAMEMODE i = GAMEMODE.ARCADE; i <= GAMEMODE.SURVIVAL; i++)
+                for (GAMEMODE mode = GAMEMODE.ARCADE; mode <= GAMEMODE.SURVIVAL; mode++)
                 {
-                    modeList.Set(i, CONTAINERMODE.TUTORIAL, COLORMODE.TUTORIAL);
-                    Button(num).GetComponent<UI_ModeButton>().InitModeData(UpdateUI, modeList, sprites.spr_Coins[0], sprites.spr_Coins[1], GD.newUnlockedMode, num);
-                    num++;
+                    kindOfGame.Set(mode, CONTAINERMODE.TUTORIAL, COLORMODE.TUTORIAL);
+                    Button(buttonIndex).GetComponent<UI_ModeButton>().InitModeData(UpdateUI, kindOfGame, sprites.spr_Coins[0], sprites.spr_Coins[1], GD.newUnlockedMode, buttonIndex);
+                    buttonIndex++;
                 }
 
                 ui.UI_ContainerNum.text = string.Format("{0}/{1}", GD.allCoins, maxCount);

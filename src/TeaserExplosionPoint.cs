@@ -41,26 +41,26 @@ public class TeaserExplosionPoint : MonoBehaviour
         Vector3 centerPos = explosionPos;
         Collider[] colliders = Physics.OverlapSphere(centerPos, explosionRange);
 
-        foreach (Collider exColliders in colliders)
+        foreach (Collider hitCollider in colliders)
         {
 
             // Skip ground and water colliders; stop anything moving along a spline.
-            SWS.splineMove spMove = exColliders.gameObject.GetComponent<SWS.splineMove>();
+            SWS.splineMove spMove = hitCollider.gameObject.GetComponent<SWS.splineMove>();
             // Ground and water are skipped before the spline stop, so they are never pushed or
             // messaged.
-            if (exColliders.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
-                exColliders.gameObject.layer == LayerMask.NameToLayer("Water"))
+            if (hitCollider.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
+                hitCollider.gameObject.layer == LayerMask.NameToLayer("Water"))
             {
                 continue;
             }
             else if (spMove != null)
                 spMove.Stop();
 
-            float distance = Vector3.Distance(explosionPos, exColliders.gameObject.transform.position);
+            float distance = Vector3.Distance(explosionPos, hitCollider.gameObject.transform.position);
             // 400000 at the centre, falling to 150000 at 500 units.
             float power = 250000 * (explosionRange - distance) / explosionRange + 150000;
 
-            Rigidbody rig = exColliders.GetComponent<Rigidbody>();
+            Rigidbody rig = hitCollider.GetComponent<Rigidbody>();
             if (rig != null)
             {
                 rig.isKinematic = false;
@@ -68,7 +68,7 @@ public class TeaserExplosionPoint : MonoBehaviour
             }
 
             // Call the object's dynamic function
-            exColliders.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
+            hitCollider.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
         }
 
         // AM is set in the Inspector. The particle effect comes from GameData's factory.
