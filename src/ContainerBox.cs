@@ -85,10 +85,10 @@ public class ContainerBox : MonoBehaviour {
 			}
 			switch (_containerType) {
 			default:
-				base.GetComponent<Collider>().material = physicsMaterials[0];
+				GetComponent<Collider>().material = physicsMaterials[0];
 				break;
 			case ContainerType.Rubber:
-				base.GetComponent<Collider>().material = physicsMaterials[1];
+				GetComponent<Collider>().material = physicsMaterials[1];
 				break;
 			}
 			SetCurrentContainerRenderers();
@@ -138,7 +138,7 @@ public class ContainerBox : MonoBehaviour {
 			return _currentFloor;
 		}
 		set {
-			_currentFloor = Mathf.Clamp(value, 1, 10);
+			_currentFloor = Mathf.Clamp(value, 1, SystemValues.MAX_CONTAINER_FLOOR);
 		}
 	}
 
@@ -190,7 +190,7 @@ public class ContainerBox : MonoBehaviour {
 			else {
 				colorType = ColorType.Blue;
 			}
-			base.enabled = false;
+			enabled = false;
 		}
 	}
 
@@ -216,8 +216,8 @@ public class ContainerBox : MonoBehaviour {
 			if (!isHitGround) {
 				isHitGround = true;
 				// A landed box is tagged Ground so that boxes falling on it also count as landing.
-				base.tag = "Ground";
-				base.transform.parent = null;
+				tag = "Ground";
+				transform.parent = null;
 				if (GC.selectedContainer == this) {
 					GC.SelectContainer(null);
 				}
@@ -230,7 +230,7 @@ public class ContainerBox : MonoBehaviour {
 					Containers[4].SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
 					GD.audio.PlaySE("Crash_000", myTransform.position, 1f);
 					GD.audio.PlaySE("Crash_001", myTransform.position, 1f);
-					Object.Destroy(base.gameObject);
+					Object.Destroy(gameObject);
 				}
 			}
 			// Pitch offset spans -0.3..+0.3; water lowers it by another 0.3, e.g. 0.5 becomes 0.2
@@ -307,7 +307,7 @@ public class ContainerBox : MonoBehaviour {
 				GC.OnContainerTouchStart();
 			}
 			// Outside the area without hand mode, touches are only counted in pingPong.
-			if (!GD.isHandMode && !isInsideTriggerArea && !base.tag.Equals("Ground")) {
+			if (!GD.isHandMode && !isInsideTriggerArea && !tag.Equals("Ground")) {
 				pingPong++;
 			}
 			else if (isInsideTriggerArea) {
@@ -356,7 +356,7 @@ public class ContainerBox : MonoBehaviour {
 	private void OnTriggerExit(Collider c) {
 		if (isInsideTriggerArea && c.gameObject.name.StartsWith("ContainerBoxContainer")) {
 			isInsideTriggerArea = false;
-			base.transform.parent = null;
+			transform.parent = null;
 			GC.OnChangeBoxState(GameController.BOXSTATE.OutOfArea);
 		}
 		else if (c.gameObject.CompareTag("Water")) {
@@ -364,7 +364,7 @@ public class ContainerBox : MonoBehaviour {
 		}
 		else if (c.gameObject.CompareTag("Sky")) {
 			// Leaving the Sky trigger sends the box back to the world origin.
-			base.transform.position = Vector3.zero;
+			transform.position = Vector3.zero;
 		}
 	}
 
@@ -409,7 +409,7 @@ public class ContainerBox : MonoBehaviour {
 		}
 		if (wasColorHiddenByFloorLock && isUnlock) {
 			if (GC.activeItem != GameSystem.ItemType.BLIND) {
-				GD.audio.PlaySE("snd_UseItem", base.transform.position, 1.2f);
+				GD.audio.PlaySE("snd_UseItem", transform.position, 1.2f);
 				containerPS.Emit(50);
 				SetColorType(colorType);
 			}
@@ -418,7 +418,7 @@ public class ContainerBox : MonoBehaviour {
 	}
 
 	public void OnSelected() {
-		GD.audio.PlaySE("snd_UseItem", base.transform.position, 1.2f);
+		GD.audio.PlaySE("snd_UseItem", transform.position, 1.2f);
 		containerPS.Emit(50);
 		if (!GD.isTutorial) {
 			GC.OnContainerTouchStart();
@@ -437,7 +437,7 @@ public class ContainerBox : MonoBehaviour {
 	}
 
 	public void OnDeselected() {
-		GD.audio.PlaySE("snd_DeselectContainer", base.transform.position, 1f);
+		GD.audio.PlaySE("snd_DeselectContainer", transform.position, 1f);
 	}
 
 	private void ExplodeGasTank() {
@@ -469,13 +469,13 @@ public class ContainerBox : MonoBehaviour {
 		itemType = hasItem ? (GD.gameMode.Equals(GAMEMODE.SURVIVAL) ? ContainerItemType.Bad : ContainerItemType.Good) : ContainerItemType.Normal;
 		colorType = color;
 		if (!isFreeze) {
-			base.tag = "Tutorial";
+			tag = "Tutorial";
 		}
 	}
 
 	public void RemoveContainer() {
 		collider1.enabled = false;
-		GD.factory.PlayGameEffect(6, base.transform.position, Quaternion.Euler(myTransform.eulerAngles.x, myTransform.eulerAngles.y, myTransform.eulerAngles.z + 90f));
+		GD.factory.PlayGameEffect(6, transform.position, Quaternion.Euler(myTransform.eulerAngles.x, myTransform.eulerAngles.y, myTransform.eulerAngles.z + 90f));
 		GD.audio.PlaySE("snd_Container_Remove", myTransform.position, 1f);
 		StartCoroutine(RemoveContainerProcess());
 	}
@@ -502,12 +502,12 @@ public class ContainerBox : MonoBehaviour {
 		GC.OnContainerHitGround(this, true);
 		GC.SendMessage("EndItemEffect");
 		GC.CC.SendMessage("ResetItemEffect");
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 		yield return null;
 	}
 
 	private IEnumerator CheckToTheMoon() {
-		Transform myTransform = base.transform;
+		Transform myTransform = transform;
 		float maxHeight = myTransform.position.y;
 		while (!GC.isEndAllGames) {
 			if (maxHeight < myTransform.position.y) {

@@ -75,7 +75,7 @@ public class Menu_Achievement : MenuController
         if (!GD.achievement.IsUnlocked(key))
         {
             // Fill is cur/max, e.g. 3 of 12 gives 0.25 and the label "3/12".
-            imgProgress.fillAmount = (float)cur / (float)max;
+            imgProgress.fillAmount = (float)cur / max;
             texFillbar.text = string.Format("{0}/{1}", cur, max);
         }
         else

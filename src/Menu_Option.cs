@@ -116,18 +116,18 @@ public class Menu_Option : MenuController {
                     SetArrow(BUTTON.Language);
                     StartCoroutine(OnOff(isLeft));
                 }
-                else Button(2).OnPressSide(isLeft);
+                else Button((int)BUTTON.Language).OnPressSide(isLeft);
 
                 break;
             case "Button_BGMVolume":
                 // Right raises the volume and left lowers it.
                 GD.audio.ChangeVolume(true, !isLeft);
-                Button(0).OnPressSide(isLeft);
+                Button((int)BUTTON.BGM).OnPressSide(isLeft);
                 UpdateUI(BUTTON.BGM);
                 break;
             case "Button_SEVolume":
                 GD.audio.ChangeVolume(false, !isLeft);
-                Button(1).OnPressSide(isLeft);
+                Button((int)BUTTON.SE).OnPressSide(isLeft);
                 UpdateUI(BUTTON.SE);
                 break;
             default:
@@ -153,7 +153,7 @@ public class Menu_Option : MenuController {
             UpdateUI(step);
             step++;
         }
-        Button(2).OnPressSide(isLeft);
+        Button((int)BUTTON.Language).OnPressSide(isLeft);
         yield return null;
     }
 }

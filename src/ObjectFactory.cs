@@ -41,7 +41,7 @@ public class ObjectFactory : MonoBehaviour
     /// </summary>
     public void PlayGameEffect(int index, Vector3 pos, Quaternion rot, Hashtable moveArgs = null)
     {
-        GameObject effect = Instantiate(GameEffects[index], pos, rot) as GameObject;
+        GameObject effect = Instantiate(GameEffects[index], pos, rot);
 
         if (moveArgs != null)
         {

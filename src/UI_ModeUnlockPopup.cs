@@ -122,8 +122,8 @@ public class UI_ModeUnlockPopup : MonoBehaviour
         // bar grows by 0.01 every 0.033 s, so a full bar takes about 3.3 s.
         float targetFillAmount = Mathf.Min(Score / SystemValues.MAX_SCORE_ON_POPUP, 1f);
 
-        float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / (float)SystemValues.MAX_SCORE_ON_POPUP;
-        float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / (float)SystemValues.MAX_SCORE_ON_POPUP;
+        float Unlock1FillAmount = (float)SystemValues.UNLOCKSCORE_COIN1 / SystemValues.MAX_SCORE_ON_POPUP;
+        float Unlock2FillAmount = (float)SystemValues.UNLOCKSCORE_COIN2 / SystemValues.MAX_SCORE_ON_POPUP;
         
         while (UI_ScoreIndicator.fillAmount < targetFillAmount)
         {
