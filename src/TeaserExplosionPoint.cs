@@ -41,26 +41,26 @@ public class TeaserExplosionPoint : MonoBehaviour
         Vector3 centerPos = explosionPos;
         Collider[] colliders = Physics.OverlapSphere(centerPos, explosionRange);
 
-        foreach (Collider hitCollider in colliders)
+        foreach (Collider hit in colliders)
         {
 
             // Skip ground and water colliders; stop anything moving along a spline.
-            SWS.splineMove spMove = hitCollider.gameObject.GetComponent<SWS.splineMove>();
+            SWS.splineMove spMove = hit.gameObject.GetComponent<SWS.splineMove>();
             // Ground and water are skipped before the spline stop, so they are never pushed or
             // messaged.
-            if (hitCollider.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
-                hitCollider.gameObject.layer == LayerMask.NameToLayer("Water"))
+            if (hit.gameObject.layer == LayerMask.NameToLayer("GroundFixed") ||
+                hit.gameObject.layer == LayerMask.NameToLayer("Water"))
             {
                 continue;
             }
             else if (spMove != null)
                 spMove.Stop();
 
-            float distance = Vector3.Distance(explosionPos, hitCollider.gameObject.transform.position);
+            float distance = Vector3.Distance(explosionPos, hit.gameObject.transform.position);
             // 400000 at the centre, falling to 150000 at 500 units.
             float power = 250000 * (explosionRange - distance) / explosionRange + 150000;
 
-            Rigidbody rig = hitCollider.GetComponent<Rigidbody>();
+            Rigidbody rig = hit.GetComponent<Rigidbody>();
             if (rig != null)
             {
                 rig.isKinematic = false;
@@ -68,7 +68,7 @@ public class TeaserExplosionPoint : MonoBehaviour
             }
 
             // Call the object's dynamic function
-            hitCollider.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
+            hit.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
         }
 
         // AM is set in the Inspector. The particle effect comes from GameData's factory.

@@ -52,14 +52,25 @@ public class UI_ContainerTower_Mini : MessageBehaviour
 
             UI_UnlockMode.SetActive(false);
         }
-    }    private CONTAINERMODE beforeCon = CONTAINERMODE.NONE;    private COLORMODE   beforeColor = COLORMODE.NONE;    void PopulateContainers()    {
-        mini = GD.GetTowerMini(GD.containerMode, GD.colorMode);        for (int i = 0; i < ContainerBoxes.Count; i++)        {
-                              ContainerBox_Mini cb = ContainerBoxes[i];
+    }
 
-                              // Maps the flat index to a grid cell. With a line length of 4, i = 6
-                              // gives floor 1 and line 2. Integer division already floors, before
-                              // FloorToInt runs.
-                              int floor = Mathf.FloorToInt(i / SystemValues.MAX_CONTAINER_LINE);            int line = Mathf.FloorToInt(i % SystemValues.MAX_CONTAINER_LINE);            cb.colorType = mini.Color(floor, line);            cb.containerType = mini.Box(floor, line);        }
+    private CONTAINERMODE beforeCon = CONTAINERMODE.NONE;
+    private COLORMODE   beforeColor = COLORMODE.NONE;
+
+    void PopulateContainers()
+    {
+        mini = GD.GetTowerMini(GD.containerMode, GD.colorMode);
+        for (int i = 0; i < ContainerBoxes.Count; i++)
+        {
+            ContainerBox_Mini cb = ContainerBoxes[i];
+
+            // Maps the flat index to a grid cell. With three boxes a floor, i = 7 gives floor 2
+            // and line 1. Integer division already floors, before FloorToInt runs.
+            int floor = Mathf.FloorToInt(i / SystemValues.MAX_CONTAINER_LINE);
+            int line = Mathf.FloorToInt(i % SystemValues.MAX_CONTAINER_LINE);
+            cb.colorType = mini.Color(floor, line);
+            cb.containerType = mini.Box(floor, line);
+        }
         // Records the modes that were drawn, so UpdateUI can skip repeat calls.
         beforeCon = GD.containerMode;
         beforeColor = GD.colorMode;

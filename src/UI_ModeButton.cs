@@ -238,7 +238,7 @@ public class UI_ModeButton : UI_ContainerButton
     {
 
 		// Switches the scene only when it does not match the mode: night for survival, day for
-		// arcade. BGM index 0 is arcade and index 1 is survival.
+		// arcade, with the day or night menu music to match.
 		if (this.MM.dayNight.isNight && kindOfGame.gameMode == GAMEMODE.ARCADE
 			|| !this.MM.dayNight.isNight && kindOfGame.gameMode == GAMEMODE.SURVIVAL) {
 			MM.dayNight.SetTime (!kindOfGame.gameMode.Equals (GAMEMODE.ARCADE));
