@@ -182,9 +182,9 @@ public class AudioManager : MonoBehaviour
         StartCoroutine("FadeOutBGMProcess");
     }
 
-    public void SetPtich(float ptich)
+    public void SetPitch(float pitch)
     {
-        myAudio.pitch = ptich;
+        myAudio.pitch = pitch;
     }
 
 

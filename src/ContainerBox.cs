@@ -133,7 +133,7 @@ public class ContainerBox : MonoBehaviour {
 	/// <summary>
 	/// Floors are clamped to 1..10, so a box at y = 0 or below still reports floor 1.
 	/// </summary>
-	public int m_fCurrentFloor {
+	public int m_iCurrentFloor {
 		get {
 			return _currentFloor;
 		}
@@ -547,7 +547,7 @@ public class ContainerBox : MonoBehaviour {
 			float y = trans.localPosition.y;
 			minY = y - distance;
 			maxY = y + distance;
-			cb.m_fCurrentFloor = Mathf.CeilToInt(y * 0.25f);
+			cb.m_iCurrentFloor = Mathf.CeilToInt(y * 0.25f);
 		}
 
 		public void Check() {

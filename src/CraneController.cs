@@ -33,7 +33,7 @@ public class CraneController : MonoBehaviour
 	[SerializeField]
 	private Canvas itemTimerCanvas = null;
 
-	private Rigidbody[] allRigidis;
+	private Rigidbody[] allRigidbodies;
 	private BoxCollider[] allColliders;
 
 	private CustomController control = null;
@@ -90,7 +90,7 @@ public class CraneController : MonoBehaviour
 
 	private List<BeforePosition> before = null;
 
-	private CraneController_Mobile viveController;
+	private CraneController_Mobile mobileController;
 
 	private OVRHapticsClip touchClip = null;
 	private CraneHand hand = null;
@@ -166,7 +166,7 @@ public class CraneController : MonoBehaviour
 			touchClip = new OVRHapticsClip();
 		}
 
-		allRigidis = GetComponentsInChildren<Rigidbody>();
+		allRigidbodies = GetComponentsInChildren<Rigidbody>();
 		allColliders = GetComponentsInChildren<BoxCollider>();
 
 		if (GD.isTutorial)
@@ -202,11 +202,11 @@ public class CraneController : MonoBehaviour
 		switch (GD.platform)
 		{
 			case PLATFORM.Oculus:
-				viveController = gameObject.AddComponent<CraneController_Mobile>();
-				viveController.AddHandler(HandleControlLeft, HandleControlRight, HandleUseViveLeft, HandleUseViveRight);
+				mobileController = gameObject.AddComponent<CraneController_Mobile>();
+				mobileController.AddHandler(HandleControlLeft, HandleControlRight, HandleUseViveLeft, HandleUseViveRight);
 
-				viveController.AS_Engines = AS_Engines;
-				viveController.AC_Engines = AC_Engines;
+				mobileController.AS_Engines = AS_Engines;
+				mobileController.AC_Engines = AC_Engines;
 
 				foreach (var AS in AS_Engines)
 				{
@@ -222,9 +222,9 @@ public class CraneController : MonoBehaviour
 				break;
 
 			case PLATFORM.Steam:
-				viveController = gameObject.AddComponent<CraneController_Mobile>();
-				viveController.AddHandler(HandleControlLeft, HandleControlRight, HandleUseViveLeft, HandleUseViveRight);
-				viveController.AS_Engines = AS_Engines;
+				mobileController = gameObject.AddComponent<CraneController_Mobile>();
+				mobileController.AddHandler(HandleControlLeft, HandleControlRight, HandleUseViveLeft, HandleUseViveRight);
+				mobileController.AS_Engines = AS_Engines;
 				break;
 		}
 	}
@@ -696,10 +696,10 @@ public class CraneController : MonoBehaviour
 
 				// Turns the whole crane into free physics bodies so it collapses; canUseHand then
 				// stays false, blocking Update input.
-				for (var i = 0; i < allRigidis.Length; i++)
+				for (var i = 0; i < allRigidbodies.Length; i++)
 				{
-					allRigidis[i].isKinematic = false;
-					allRigidis[i].useGravity = true;
+					allRigidbodies[i].isKinematic = false;
+					allRigidbodies[i].useGravity = true;
 				}
 
 				for (var i = 0; i < allColliders.Length; i++)

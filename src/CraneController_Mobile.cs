@@ -142,9 +142,9 @@ public class CraneController_Mobile : MonoBehaviour
 			//회전이동
 			rotateVector = new Vector3(0, moveVector.x * rotMagnitude * GC.invertDirection, 0);
 
-			Vector3 gravityForce = new Vector3((moveVector.x * forceMagnitude) * GC.invertDirection, 0, (moveVector.z * forceMagnitude) * GC.invertDirection);
+			Vector3 dragForce = new Vector3((moveVector.x * forceMagnitude) * GC.invertDirection, 0, (moveVector.z * forceMagnitude) * GC.invertDirection);
 			// Rotates the force into world space by the controller's yaw minus 180 degrees.
-			gravityForce = Quaternion.Euler(new Vector3(0, GC.transform.rotation.eulerAngles.y - 180, 0)) * gravityForce;
+			dragForce = Quaternion.Euler(new Vector3(0, GC.transform.rotation.eulerAngles.y - 180, 0)) * dragForce;
 
 			if (GC.selectedContainer != null)
 			{
@@ -152,8 +152,8 @@ public class CraneController_Mobile : MonoBehaviour
 
 				if (rigid != null)
 				{
-					rigid.AddForce(gravityForce, forceMode);
-					Debug.DrawLine(GC.selectedContainer.transform.position, GC.selectedContainer.transform.position + gravityForce, Color.red);
+					rigid.AddForce(dragForce, forceMode);
+					Debug.DrawLine(GC.selectedContainer.transform.position, GC.selectedContainer.transform.position + dragForce, Color.red);
 				}
 			}
 			else

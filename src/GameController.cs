@@ -446,7 +446,7 @@ public class GameController : GameSystem
 			if(cb == null) continue;
 			
 			if (floorToUnlock == SystemValues.MAX_CONTAINER_FLOOR || 
-				cb.m_fCurrentFloor <= floorToUnlock)
+				cb.m_iCurrentFloor <= floorToUnlock)
 			{
 				// The wasColorHiddenByFloorLock check means a container is counted only once when
 				// it is revealed. Boxes hidden by BLIND are restored with a different flag.
@@ -515,7 +515,7 @@ public class GameController : GameSystem
 		InitGameZone();
         InitDayNight();
 
-        GD.audio.SetPtich(1);
+        GD.audio.SetPitch(1);
         GD.sceneManager.FadeIn(0.5f);
 
 		base.OnStart();
@@ -769,7 +769,7 @@ public class GameController : GameSystem
 				gameMenu.lightContainer.enabled = true;
 				GD.audio.PlaySE("snd_Alarm", gameMenu.posContainer, 1);
 				
-				GD.audio.SetPtich(1.2f);
+				GD.audio.SetPitch(1.2f);
 				// fixedDeltaTime is lowered along with timeScale, 0.02 × 0.25 = 0.005, so physics
 				// keeps the same number of steps per game second while slowed. EndItemEffect puts
 				// both back to 1 and 0.02.
@@ -780,7 +780,7 @@ public class GameController : GameSystem
 			case ItemType.SLOWDOWN:
 				time = 5;
 				camHolder.vignetteMesh.material.color = new Color(0, 0, 0, 1);
-				GD.audio.SetPtich(0.8f);
+				GD.audio.SetPitch(0.8f);
 				Time.timeScale = 0.25f;
 				Time.fixedDeltaTime = 0.005f;
 				break;
@@ -848,7 +848,7 @@ public class GameController : GameSystem
 
 			case ItemType.LIFESAVER:
 				gameMenu.lightContainer.enabled = false;
-				GD.audio.SetPtich(1);
+				GD.audio.SetPitch(1);
 				Time.timeScale = 1;
 				Time.fixedDeltaTime = 0.02F;
 				gameMenu.SetColorType(this.nextColor);
@@ -858,7 +858,7 @@ public class GameController : GameSystem
 				break;
 			
 			case ItemType.SLOWDOWN:
-				GD.audio.SetPtich(1);
+				GD.audio.SetPitch(1);
 				Time.timeScale = 1;
 				Time.fixedDeltaTime = 0.02F;
 				break;
@@ -1273,7 +1273,7 @@ public class GameController : GameSystem
 		List<ContainerBox> cbAtFloor = new List<ContainerBox>();
 		for (int i = 0; i < containerBoxes.Count; i++)
 		{
-			if(!containerBoxes[i].isHitGround && containerBoxes[i].isInsideTriggerArea && containerBoxes[i].m_fCurrentFloor == _floor)
+			if(!containerBoxes[i].isHitGround && containerBoxes[i].isInsideTriggerArea && containerBoxes[i].m_iCurrentFloor == _floor)
 				cbAtFloor.Add(containerBoxes[i]);
 		}
 		return cbAtFloor;
@@ -1284,8 +1284,8 @@ public class GameController : GameSystem
 		int highestFloor = 0;
 		for (int i = 0; i < containerBoxes.Count; i++)
 		{
-			if(!containerBoxes[i].isHitGround && containerBoxes[i].isInsideTriggerArea && containerBoxes[i].m_fCurrentFloor > highestFloor)
-				highestFloor = containerBoxes[i].m_fCurrentFloor;
+			if(!containerBoxes[i].isHitGround && containerBoxes[i].isInsideTriggerArea && containerBoxes[i].m_iCurrentFloor > highestFloor)
+				highestFloor = containerBoxes[i].m_iCurrentFloor;
 		}
 		return highestFloor;
 	}
@@ -1489,7 +1489,7 @@ public class GameController : GameSystem
 				// Floors are 1-based, so floor 1 reads scoreMultiByFloor[0]. Multipliers start at
 				// 1, 0.9, ... down to 0 and shift as turns pass; with a bonus cap of, say, 1000, a
 				// drop from floor 3 adds 800 on top of SCORE_PER_CONTAINER.
-				int riskBonus = Mathf.RoundToInt(scoreMultiByFloor[cb.m_fCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);
+				int riskBonus = Mathf.RoundToInt(scoreMultiByFloor[cb.m_iCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);
 				int thisTurnScore = SystemValues.SCORE_PER_CONTAINER + riskBonus;
 				Score_Container += SystemValues.SCORE_PER_CONTAINER;
 				Score_RiskBonus += riskBonus;
@@ -1746,7 +1746,7 @@ public class GameController : GameSystem
 				// Floors are 1-based, so floor 1 goes to slot 0. The counts add up over repeated
 				// presses.
 				if(cb.itemType == ContainerItemType.Good)
-					itemConPerFloor[cb.m_fCurrentFloor - 1]++;
+					itemConPerFloor[cb.m_iCurrentFloor - 1]++;
 			}
 
 			for (int i = itemConPerFloor.Length - 1; i >= 0; i--)

@@ -14,7 +14,7 @@ public class UI_AchievementPopup : MonoBehaviour
 	[SerializeField] private ParticleSystem fireworksParticle;
 	[SerializeField] private Sprite[] Sprite_Achievements;
 
-	private bool isWaittingForInput = false;
+	private bool isWaitingForInput = false;
 
 	// m : 달성한 업적
 	private KEY_ACHIEVEMENT key;
@@ -41,7 +41,7 @@ public class UI_AchievementPopup : MonoBehaviour
 
 	private void Update()
 	{
-		if ( isWaittingForInput )
+		if ( isWaitingForInput )
 		{
 			if ( control.WasPressed(CButton.Any) || 
 				OVRInput.GetDown( OVRInput.Button.PrimaryHandTrigger, OVRInput.Controller.Active ) || // 트리거 버튼인가요?
@@ -51,7 +51,7 @@ public class UI_AchievementPopup : MonoBehaviour
 				StartCoroutine( _HidePopup() );
 
 				// Cleared so a single press starts only one hide.
-				isWaittingForInput = false;
+				isWaitingForInput = false;
 			}
 		}
 	}
@@ -76,7 +76,7 @@ public class UI_AchievementPopup : MonoBehaviour
 
 		// Input counts only after the 1 s rise and the 0.5 s fireworks pause, so presses during
 		// the animation are ignored.
-		isWaittingForInput = true;
+		isWaitingForInput = true;
 	}
 	private IEnumerator _HidePopup()
 	{

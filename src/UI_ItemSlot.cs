@@ -20,7 +20,7 @@ public class UI_ItemSlot : MessageBehaviour
     private float Range = 5.0f;
     
     [SerializeField]
-    private float t = 0;
+    private float pulsePhase = 0;
 
     GameData GD;
 
@@ -89,14 +89,14 @@ public class UI_ItemSlot : MessageBehaviour
     {
         while (true)
         {
-            // t is kept while the alarm is off, so the pulse resumes from its last phase.
+            // pulsePhase is kept while the alarm is off, so the pulse resumes from its last phase.
             if (AlarmLight.enabled)
             {
-                t = t + .5f;
+                pulsePhase = pulsePhase + .5f;
                 // Sin lies between -1 and 1, so the range swings between 20 and 20 + 2 * Range,
                 // which is 20 to 30 at the default. The step is per frame, so the pulse speed
                 // depends on frame rate.
-                AlarmLight.range = 20.0f + (Mathf.Sin(t) * Range) + Range;
+                AlarmLight.range = 20.0f + (Mathf.Sin(pulsePhase) * Range) + Range;
             }
             yield return null;
         }

@@ -94,33 +94,33 @@ public class ZoneController : MonoBehaviour {
     {
         for (int i = 0; i < containers.Count; i++)
         {
-            if(containers[i].containerType != Quadavik.Game.ContainerType.Normal && containers[i].m_fCurrentFloor <= 3)
+            if(containers[i].containerType != Quadavik.Game.ContainerType.Normal && containers[i].m_iCurrentFloor <= 3)
             {
                 for(int k = 0; k < containers.Count; k++)
                 {
-                    if(containers[k].containerType == Quadavik.Game.ContainerType.Normal && containers[k].m_fCurrentFloor > 3)
+                    if(containers[k].containerType == Quadavik.Game.ContainerType.Normal && containers[k].m_iCurrentFloor > 3)
                     {
                         SwapContainerProperty(containers[i], containers[k]);
                         break;
                     }
                 }
             }
-            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Good && containers[i].m_fCurrentFloor > 7)
+            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Good && containers[i].m_iCurrentFloor > 7)
             {
                 for (int k = 0; k < containers.Count; k++)
                 {
-                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor <= 7)
+                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_iCurrentFloor <= 7)
                     {
                         SwapContainerProperty(containers[i], containers[k]);
                         break;
                     }
                 }
             }
-            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Bad && containers[i].m_fCurrentFloor <= 3)
+            else if(containers[i].itemType == Quadavik.Game.ContainerItemType.Bad && containers[i].m_iCurrentFloor <= 3)
             {
                 for (int k = 0; k < containers.Count; k++)
                 {
-                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_fCurrentFloor > 3)
+                    if (containers[k].itemType == Quadavik.Game.ContainerItemType.NONE && containers[k].m_iCurrentFloor > 3)
                     {
                         SwapContainerProperty(containers[i], containers[k]);
                         break;

@@ -56,7 +56,7 @@ namespace Quadavik.LeaderboardSystem
             else
             {
                 int modeIndex = GD.gameMode == GAMEMODE.SURVIVAL ? (int)COLORMODE.Count : 0;
-                key += ((int)GD.containerMode + 1).ToString() + "-" + ((int)GD.colorMode + 1 + modeIndex).ToString(); ;
+                key += ((int)GD.containerMode + 1).ToString() + "-" + ((int)GD.colorMode + 1 + modeIndex).ToString();
             }
             return key;
         }
@@ -75,7 +75,7 @@ namespace Quadavik.LeaderboardSystem
             else
             {
                 int modeIndex = gameMode == GAMEMODE.SURVIVAL ? (int)COLORMODE.Count : 0;
-                key += ((int)containerMode + 1).ToString() + "-" + ((int)colorMode + 1 + modeIndex).ToString(); ;
+                key += ((int)containerMode + 1).ToString() + "-" + ((int)colorMode + 1 + modeIndex).ToString();
             }
             return key;
         }
