@@ -93,8 +93,6 @@ public class CreditController : MonoBehaviour
 
     void Update()
     {
-        InputDevice dev = InControl.InputManager.ActiveDevice;
-
         if (control.WasPressed(CButton.Start) || control.WasPressed(CButton.A) || OVRInput.GetDown(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active) || OVRInput.GetDown(OVRInput.Button.One, OVRInput.Controller.Active))
         {
             SkipButton();

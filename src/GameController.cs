@@ -669,7 +669,6 @@ public class GameController : GameSystem
 
 	private void CheckButton()
 	{
-		InputDevice inputDevice = InputManager.ActiveDevice;
 		if (control.WasPressed(CButton.A))
 		{
 			OnAPressed();

@@ -134,8 +134,6 @@ public class GameDataWorker : MonoBehaviour {
 		return _isConnect;
 	}
 	void CheckInput () {
-		InControl.InputDevice device = InControl.InputManager.ActiveDevice;
-
 		if (control.IsPressed (Controller.CButton.LeftStick) && control.WasPressed (Controller.CButton.RightStick) ||
 			control.WasPressed (Controller.CButton.LeftStick) && control.IsPressed (Controller.CButton.RightStick) ||
 			control.WasPressed (Controller.CButton.Back)

@@ -39,7 +39,6 @@ namespace UnityEngine.EventSystems {
             }
             else
             {               
-                var t = Time.time - lastTimeGazedObjectChanged;               
                 OVRGazePointer.instance.SelectionProgress = 1.0f;
             }
            
