@@ -76,10 +76,10 @@ namespace UnityEngine
             RectTransform rt = new RectTransform();
             rt.gameObject = this;
             rt.TakeOver(old);
-            components[Engine.IndexOfRef(components, (Component)old)] = rt;
+            components[Engine.IndexOfRef(components, old)] = rt;
             m_transform = rt;
             old.destroyed = true;
-            Engine.RemoveRef(Engine.components, (Component)old);
+            Engine.RemoveRef(Engine.components, old);
             Engine.Register(rt);
             return rt;
         }
