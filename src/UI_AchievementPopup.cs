@@ -65,7 +65,7 @@ public class UI_AchievementPopup : MonoBehaviour
 
 		// The popup rises to a different height in the main menu than in a game scene.
 		float height = GD.IsOnScene( SCENENAME.CS_Main ) ? SystemValues.heightPopupInMain : SystemValues.heightPopupInGame;
-		iTween.MoveTo( gameObject.gameObject, iTween.Hash( "position", new Vector3( transform.position.x, height, transform.position.z ), "time", 1f ) );
+		iTween.MoveTo( gameObject, iTween.Hash( "position", new Vector3( transform.position.x, height, transform.position.z ), "time", 1f ) );
 		yield return new WaitForSeconds( 1f );
 
 		fireworksParticle.Play();
